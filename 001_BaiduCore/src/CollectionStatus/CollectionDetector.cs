@@ -1,0 +1,6 @@
+namespace Baidu.Core.CollectionStatus
+{
+	public class CollectionDetector
+	{
+	}
+}

@@ -1,0 +1,164 @@
+using System.CodeDom.Compiler;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.Drawing;
+using System.Globalization;
+using System.Resources;
+using System.Runtime.CompilerServices;
+
+namespace LinkSubmitTool.Properties
+{
+	[DebuggerNonUserCode]
+	[GeneratedCode("System.Resources.Tools.StronglyTypedResourceBuilder", "4.0.0.0")]
+	internal class Resources
+	{
+		private static ResourceManager resourceMan;
+
+		private static CultureInfo resourceCulture;
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal Resources()
+		{
+		}
+
+		[EditorBrowsable(EditorBrowsableState.Advanced)]
+		internal static ResourceManager Manager
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				if (object.ReferenceEquals(Resources.resourceMan, null))
+				{
+					Resources.resourceMan = new ResourceManager("LinkSubmitTool.Properties.Resources", typeof(Resources).Assembly);
+				}
+				return Resources.resourceMan;
+			}
+		}
+
+		[EditorBrowsable(EditorBrowsableState.Advanced)]
+		internal static CultureInfo Culture
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return Resources.resourceCulture;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				Resources.resourceCulture = value;
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SpecialName]
+		internal static Bitmap GetBitmap1()
+		{
+			object @object = Resources.Manager.GetObject(Strings.LogFileNames.oh9b2a94NS(6114), Resources.resourceCulture);
+			return (Bitmap)@object;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SpecialName]
+		internal static Bitmap GetBitmap2()
+		{
+			object @object = Resources.Manager.GetObject(Strings.LogFileNames.oh9b2a94NS(6148), Resources.resourceCulture);
+			return (Bitmap)@object;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SpecialName]
+		internal static Bitmap GetBitmap3()
+		{
+			object @object = Resources.Manager.GetObject(Strings.LogFileNames.oh9b2a94NS(6218), Resources.resourceCulture);
+			return (Bitmap)@object;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SpecialName]
+		internal static Bitmap GetBitmap4()
+		{
+			object @object = Resources.Manager.GetObject(Strings.LogFileNames.oh9b2a94NS(6288), Resources.resourceCulture);
+			return (Bitmap)@object;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SpecialName]
+		internal static Bitmap GetBitmap5()
+		{
+			object @object = Resources.Manager.GetObject(Strings.LogFileNames.oh9b2a94NS(6358), Resources.resourceCulture);
+			return (Bitmap)@object;
+		}
+
+		[SpecialName]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal static Bitmap GetBitmap6()
+		{
+			object @object = Resources.Manager.GetObject(Strings.LogFileNames.oh9b2a94NS(6428), Resources.resourceCulture);
+			return (Bitmap)@object;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SpecialName]
+		internal static Bitmap GetBitmap7()
+		{
+			object @object = Resources.Manager.GetObject(Strings.LogFileNames.oh9b2a94NS(6498), Resources.resourceCulture);
+			return (Bitmap)@object;
+		}
+
+		[SpecialName]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal static Bitmap GetBitmap8()
+		{
+			object @object = Resources.Manager.GetObject(Strings.LogFileNames.oh9b2a94NS(6520), Resources.resourceCulture);
+			return (Bitmap)@object;
+		}
+
+		[SpecialName]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal static string GetText()
+		{
+			return Resources.Manager.GetString(Strings.LogFileNames.oh9b2a94NS(6538), Resources.resourceCulture);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SpecialName]
+		internal static Bitmap GetBitmap9()
+		{
+			object @object = Resources.Manager.GetObject(Strings.LogFileNames.oh9b2a94NS(6566), Resources.resourceCulture);
+			return (Bitmap)@object;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SpecialName]
+		internal static Bitmap GetBitmap10()
+		{
+			object @object = Resources.Manager.GetObject(Strings.LogFileNames.oh9b2a94NS(6580), Resources.resourceCulture);
+			return (Bitmap)@object;
+		}
+
+		[SpecialName]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal static Bitmap GetBitmap11()
+		{
+			object @object = Resources.Manager.GetObject(Strings.LogFileNames.oh9b2a94NS(6616), Resources.resourceCulture);
+			return (Bitmap)@object;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SpecialName]
+		internal static Bitmap GetBitmap12()
+		{
+			object @object = Resources.Manager.GetObject(Strings.LogFileNames.oh9b2a94NS(6640), Resources.resourceCulture);
+			return (Bitmap)@object;
+		}
+
+		[SpecialName]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal static Bitmap GetBitmap13()
+		{
+			object @object = Resources.Manager.GetObject(Strings.LogFileNames.oh9b2a94NS(6674), Resources.resourceCulture);
+			return (Bitmap)@object;
+		}
+	}
+}
