@@ -209,7 +209,7 @@ namespace WordUtilities {
                                                                                              };
                 Console.WriteLine ( "文件总数：" + files.Length );
 
-                var watcher = new X.CommLib.Miscellaneous.StopWatcher(title:"处理速度" );
+                var watcher = new X.CommLib.IO.StopWatcher(name:"处理速度" );
                 watcher.Start ( "启动" );
 
                 new X.CommLib.Threader.TaskWorkHelper ()

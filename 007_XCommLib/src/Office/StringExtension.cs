@@ -7,7 +7,7 @@ using X.CommLib.IO;
 
 namespace X.CommLib.Office
 {
-    public class StringExtension
+    public static class StringExtension
     {
         #region 确定字符串是否为数字
         /// <summary>
@@ -107,7 +107,7 @@ namespace X.CommLib.Office
         /// <summary>
         /// 指示指定的字符串是 null、空还是仅由空白字符组成。
         /// </summary>
-        public static bool IsNullOrWhiteSpace(string value)
+        public static bool IsNullOrWhiteSpace(this string value)
         {
             if (value == null) return true;
             for (int i = 0; i < value.Length; i++)
@@ -170,7 +170,7 @@ namespace X.CommLib.Office
         /// <summary>
         /// 验证两个字符串是否相同
         /// </summary>
-        public static bool Same(string strA, string strB, bool ignoreCase = false)
+        public static bool Same(this string strA, string strB, bool ignoreCase = false)
         {
             if (ignoreCase)
             {

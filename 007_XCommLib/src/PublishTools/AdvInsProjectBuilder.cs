@@ -37,6 +37,15 @@ namespace X.CommLib.PublishTools
         }
 
         /// <summary>
+        /// 安装包是否为试用版：文件版本信息的 SpecialBuild 含有 "Trial"
+        /// </summary>
+        public static bool SetupPackageIsTrialModel(string filePath)
+        {
+            var specialBuild = FileVersionInfo.GetVersionInfo(filePath).SpecialBuild;
+            return specialBuild != null && specialBuild.IndexOf("Trial", StringComparison.OrdinalIgnoreCase) >= 0;
+        }
+
+        /// <summary>
         /// Publish & Setup安装流程
         /// </summary>
         public static void TestPublishSetup()
