@@ -216,7 +216,7 @@ namespace KeywordExtractor
                 //检查更新
                 var updater = new AutoUpdater
                 {
-                    CheckType = silent ? CheckType.SilentCheck : CheckType.ForceCheck
+                    CheckType = silent ? CheckType.Auto : CheckType.Manu
                 };
                 updater.OnLogginEvent += ShowLog;
                 updater.SmartUpdate("http://software.update.example/checkupdate.php",silent,"KeywordExtractor");

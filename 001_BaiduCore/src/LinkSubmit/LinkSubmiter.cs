@@ -122,7 +122,7 @@ namespace Baidu.Core.LinkSubmit
 				{ "site", this.Site },
 				{ "token", this.Token }
 			};
-			string url = Url.CombinFullUrl("http://data.zz.baidu.com/urls", string.Empty, nvc, string.Empty, encoding);
+			string url = Url.CombinFullUrl(System.Configuration.ConfigurationManager.AppSettings["LinkSubmitUrl"] ?? "http://data.zz.baidu.com/urls", string.Empty, nvc, string.Empty, encoding);
 			try
 			{
 				this.PostLoggingMessage(string.Format("准备推送链接数据，共 {0}条", urls.Length), null);

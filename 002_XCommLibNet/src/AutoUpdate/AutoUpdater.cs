@@ -86,7 +86,7 @@ namespace X.CommLib.Net.AutoUpdate
                 throw new ArgumentException(Resources.AutoUpdater_SmartUpdate_AppNameIsInvalid);
             }
 
-            RemotePath = remotePath;
+            RemotePath = System.Configuration.ConfigurationManager.AppSettings["UpdateUrl"] ?? remotePath;
             SilentInstall = silent;
             LocalPath = string.IsNullOrWhiteSpace(localPath) ? AppPathBase.RunPath : localPath;
             LastRunApp = appName;

@@ -7,9 +7,10 @@ namespace X.CommLib.Ctrl.Forms
 {
     /// <summary>
     /// Static helpers for error, info and question dialogs. Every overload ends in one that takes a
-    /// display function, so a host can swap the dialog for all callers at once.
+    /// display function, so a host can swap the dialog for all callers at once. The owner-first
+    /// overloads are also extension methods (<c>this.ShowInfo(...)</c>).
     /// </summary>
-    public class MessageBoxHelper
+    public static class MessageBoxHelper
     {
         public delegate DialogResult CustomerMessageBoxFuncHandle(IWin32Window owner, string message, string title,
             MessageBoxButtons buttons, MessageBoxIcon icon, MessageBoxDefaultButton defaultButton);
@@ -90,7 +91,7 @@ namespace X.CommLib.Ctrl.Forms
             return result;
         }
 
-        public static DialogResult ShowError(IWin32Window owner,
+        public static DialogResult ShowError(this IWin32Window owner,
             string message, string title, Exception exception = null,
             bool allowCopyError = true, string attachMessage = null)
         {
@@ -102,7 +103,7 @@ namespace X.CommLib.Ctrl.Forms
             return ShowInfo((IWin32Window)null, message, title);
         }
 
-        public static DialogResult ShowInfo(IWin32Window owner, string message, string title = null)
+        public static DialogResult ShowInfo(this IWin32Window owner, string message, string title = null)
         {
             return ShowInfo((CustomerMessageBoxFuncHandle)null, owner, message, title);
         }
@@ -129,7 +130,7 @@ namespace X.CommLib.Ctrl.Forms
                 defaultButton);
         }
 
-        public static DialogResult ShowQuestion(IWin32Window owner,
+        public static DialogResult ShowQuestion(this IWin32Window owner,
             string message,
             string title,
             MessageBoxButtons buttons = MessageBoxButtons.YesNo,

@@ -1,6 +1,9 @@
+using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using X.CommLib.Ctrl.Forms;
+using X.CommLib.Ctrl.Properties;
+using X.CommLib.Logs;
 using X.CommLib.Threader;
 
 namespace X.CommLib.Ctrl.Logs
@@ -29,6 +32,24 @@ namespace X.CommLib.Ctrl.Logs
             {
                 base.OnNotifyMessage(m);
             }
+        }
+    }
+
+    /// <summary>A window that lists log messages in a <see cref="LogViewControl"/>.</summary>
+    public class LogViewForm : Form
+    {
+        private readonly LogViewControl logViewControl = new LogViewControl {Dock = DockStyle.Fill};
+
+        public LogViewForm()
+        {
+            Text = Resources.LogViewForm_Title;
+            Size = new Size(800, 450);
+            Controls.Add(logViewControl);
+        }
+
+        public void AddLogs(object sender, params LoggingEventArgs[] args)
+        {
+            logViewControl.AddLogs(sender, args);
         }
     }
 

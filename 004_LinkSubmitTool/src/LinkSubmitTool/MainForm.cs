@@ -189,7 +189,7 @@ namespace LinkSubmitTool
             var isSilent = (bool) e.Argument;
             try
             {
-                var updater = new AutoUpdater {CheckType = isSilent ? CheckType.Silent : CheckType.OnlyShowPopUpMessageBox};
+                var updater = new AutoUpdater {CheckType = isSilent ? CheckType.Auto : CheckType.Manu};
                 // Updater messages reach the log view and status line through the same path as the
                 // form's own messages.
                 updater.OnLogginEvent += MainForm_OnLogginEvent;

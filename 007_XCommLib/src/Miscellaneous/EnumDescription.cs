@@ -1,5 +1,3 @@
-using System.ComponentModel;
-
 namespace X.CommLib.Miscellaneous
 {
     /// <summary>
@@ -10,9 +8,7 @@ namespace X.CommLib.Miscellaneous
         public EnumDescription(T value)
         {
             Value = value;
-            var field = typeof(T).GetField(value.ToString());
-            var attribute = field == null ? null : (DescriptionAttribute)System.Attribute.GetCustomAttribute(field, typeof(DescriptionAttribute));
-            Description = attribute == null ? value.ToString() : attribute.Description;
+            Description = new ObjectDetailOutput(value).GetDescription();
         }
 
         public T Value { get; private set; }

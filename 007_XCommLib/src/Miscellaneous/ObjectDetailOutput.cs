@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 
@@ -39,6 +40,16 @@ namespace X.CommLib.Miscellaneous
         public static string ToString(object target)
         {
             return new ObjectDetailOutput(target).ToString(new string[0]);
+        }
+
+        /// <summary>
+        /// 目标的 DescriptionAttribute 描述（枚举值取其字段的），没有时为目标本身的字符串
+        /// </summary>
+        public string GetDescription()
+        {
+            var member = target is Enum ? (MemberInfo)target.GetType().GetField(target.ToString()) : target.GetType();
+            var attribute = member == null ? null : (DescriptionAttribute)Attribute.GetCustomAttribute(member, typeof(DescriptionAttribute));
+            return attribute == null ? $"{target}" : attribute.Description;
         }
 
         public string SaveToJsonString()
