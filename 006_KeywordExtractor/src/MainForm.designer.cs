@@ -266,8 +266,8 @@ namespace KeywordExtractor
             this.tableLayoutPanel1.ColumnCount = 2;
             this.tableLayoutPanel1.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 50F));
             this.tableLayoutPanel1.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 50F));
-            this.tableLayoutPanel1.Controls.Add(this.ligthYearbuttonX, 0, 1);
-            this.tableLayoutPanel1.Controls.Add(this.shop123ButtonX, 0, 0);
+            this.tableLayoutPanel1.Controls.Add(this.ligthYearbuttonX, 1, 1);
+            this.tableLayoutPanel1.Controls.Add(this.shop123ButtonX, 0, 1);
             this.tableLayoutPanel1.Controls.Add(this.logLabelX, 0, 0);
             this.tableLayoutPanel1.Dock = System.Windows.Forms.DockStyle.Bottom;
             this.tableLayoutPanel1.ForeColor = System.Drawing.Color.Black;

@@ -696,23 +696,6 @@ static const char *end(Instance *in, Text *t, Toks *ts) {
     return buf_cstr(&in->out);
 }
 
-const char *ParagraphProcess(void *handle, const char *line, int postagged) {
-    Text t;
-    Toks ts = {0};
-    Instance *in = begin(handle, line, &t);
-    if (!in) return NULL;
-    segment(&t, 0, t.n, NULL, 0, &ts);
-    for (int i = 0; i < ts.n; i++) {
-        buf_add(&in->out, TOK_PTR(&t, &ts.v[i]), TOK_BYTES(&t, &ts.v[i]));
-        if (postagged) {
-            buf_str(&in->out, "/");
-            buf_str(&in->out, ts.v[i].tag);
-        }
-        buf_str(&in->out, " ");
-    }
-    return end(in, &t, &ts);
-}
-
 /* segments once, finds the new words, segments again with them so they count as whole words */
 static void segment_with_new_words(const Text *t, Toks *ts) {
     Table nw = {0};
@@ -723,6 +706,23 @@ static void segment_with_new_words(const Text *t, Toks *ts) {
         segment(t, 0, t->n, &nw, 0, ts);
     }
     table_free(&nw);
+}
+
+const char *ParagraphProcess(void *handle, const char *line, int postagged) {
+    Text t;
+    Toks ts = {0};
+    Instance *in = begin(handle, line, &t);
+    if (!in) return NULL;
+    segment_with_new_words(&t, &ts);
+    for (int i = 0; i < ts.n; i++) {
+        buf_add(&in->out, TOK_PTR(&t, &ts.v[i]), TOK_BYTES(&t, &ts.v[i]));
+        if (postagged) {
+            buf_str(&in->out, "/");
+            buf_str(&in->out, ts.v[i].tag);
+        }
+        buf_str(&in->out, " ");
+    }
+    return end(in, &t, &ts);
 }
 
 const char *GetKeyWords(void *handle, const char *text, int maxKeyLimit, int weightOut) {

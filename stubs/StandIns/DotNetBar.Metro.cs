@@ -247,15 +247,33 @@ namespace DevComponents.DotNetBar.Metro
             }
         }
 
-        /// <summary>At start the checked tab (or else the first) is shown.</summary>
+        /// <summary>
+        /// At start the checked tab (or else the first) is shown. Every panel, hidden or not, gets
+        /// its window handle first: under Mono a control never shown has none, and its
+        /// InvokeRequired then answers false on any thread, so a worker's call to a control on a
+        /// tab not yet shown would not be passed to the UI thread.
+        /// </summary>
         protected override void OnCreateControl()
         {
             base.OnCreateControl();
+            foreach (Control panel in Controls)
+            {
+                CreateHandles(panel);
+            }
             var tabs = items.OfType<MetroTabItem>().ToList();
             var selected = tabs.FirstOrDefault(t => t.Checked) ?? tabs.FirstOrDefault();
             if (selected != null)
             {
                 SelectTab(selected);
+            }
+        }
+
+        private static void CreateHandles(Control control)
+        {
+            var handle = control.Handle;
+            foreach (Control child in control.Controls)
+            {
+                CreateHandles(child);
             }
         }
     }

@@ -9,6 +9,7 @@ namespace LinkSubmitTool
     /// </summary>
     public static class AppSettings
     {
+        public const string AppName = "LinkSubmitTool";
 
         public static string LogDirecotry
         {

@@ -133,7 +133,7 @@ namespace LinkSubmitTool
             {
                 var msg = string.Format("加载窗体阶段发生错误,请关闭窗体后重试:({0})", ex.Message);
                 Log(msg, ex);
-                MessageBoxHelper.ShowError(this, msg, StringTable.SWnUyp3De0(3824), ex: ex, haveCancel: true);
+                MessageBoxHelper.ShowError(this, msg, StringTable.SWnUyp3De0(3824), exception: ex, allowCopyError: true);
                 // If the form fails during loading, it is closed after the error has been logged
                 // and shown.
                 Close();

@@ -7,6 +7,11 @@ using LinkSubmitTool;
 
 namespace Startup {
     internal static class Program {
+        [System.STAThread]
+        static void Main() {
+            Run();
+        }
+
         internal static void Run() {
             Application.EnableVisualStyles();
             // This has to run before any window is created, or WinForms throws

@@ -52,7 +52,7 @@ namespace LinkSubmitTool.Properties
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[SpecialName]
-		internal static Bitmap GetBitmap1()
+		internal static Bitmap LoadBitmap1()
 		{
 			object @object = Resources.Manager.GetObject(Strings.LogFileNames.oh9b2a94NS(6114), Resources.resourceCulture);
 			return (Bitmap)@object;
@@ -60,7 +60,7 @@ namespace LinkSubmitTool.Properties
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[SpecialName]
-		internal static Bitmap GetBitmap2()
+		internal static Bitmap LoadBitmap2()
 		{
 			object @object = Resources.Manager.GetObject(Strings.LogFileNames.oh9b2a94NS(6148), Resources.resourceCulture);
 			return (Bitmap)@object;
@@ -68,7 +68,7 @@ namespace LinkSubmitTool.Properties
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[SpecialName]
-		internal static Bitmap GetBitmap3()
+		internal static Bitmap LoadBitmap3()
 		{
 			object @object = Resources.Manager.GetObject(Strings.LogFileNames.oh9b2a94NS(6218), Resources.resourceCulture);
 			return (Bitmap)@object;
@@ -76,7 +76,7 @@ namespace LinkSubmitTool.Properties
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[SpecialName]
-		internal static Bitmap GetBitmap4()
+		internal static Bitmap LoadBitmap4()
 		{
 			object @object = Resources.Manager.GetObject(Strings.LogFileNames.oh9b2a94NS(6288), Resources.resourceCulture);
 			return (Bitmap)@object;
@@ -84,7 +84,7 @@ namespace LinkSubmitTool.Properties
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[SpecialName]
-		internal static Bitmap GetBitmap5()
+		internal static Bitmap LoadBitmap5()
 		{
 			object @object = Resources.Manager.GetObject(Strings.LogFileNames.oh9b2a94NS(6358), Resources.resourceCulture);
 			return (Bitmap)@object;
@@ -92,7 +92,7 @@ namespace LinkSubmitTool.Properties
 
 		[SpecialName]
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static Bitmap GetBitmap6()
+		internal static Bitmap LoadBitmap6()
 		{
 			object @object = Resources.Manager.GetObject(Strings.LogFileNames.oh9b2a94NS(6428), Resources.resourceCulture);
 			return (Bitmap)@object;
@@ -100,7 +100,7 @@ namespace LinkSubmitTool.Properties
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[SpecialName]
-		internal static Bitmap GetBitmap7()
+		internal static Bitmap LoadBitmap7()
 		{
 			object @object = Resources.Manager.GetObject(Strings.LogFileNames.oh9b2a94NS(6498), Resources.resourceCulture);
 			return (Bitmap)@object;
@@ -108,7 +108,7 @@ namespace LinkSubmitTool.Properties
 
 		[SpecialName]
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static Bitmap GetBitmap8()
+		internal static Bitmap LoadBitmap8()
 		{
 			object @object = Resources.Manager.GetObject(Strings.LogFileNames.oh9b2a94NS(6520), Resources.resourceCulture);
 			return (Bitmap)@object;
@@ -116,14 +116,14 @@ namespace LinkSubmitTool.Properties
 
 		[SpecialName]
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static string GetText()
+		internal static string LoadString()
 		{
 			return Resources.Manager.GetString(Strings.LogFileNames.oh9b2a94NS(6538), Resources.resourceCulture);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[SpecialName]
-		internal static Bitmap GetBitmap9()
+		internal static Bitmap LoadBitmap9()
 		{
 			object @object = Resources.Manager.GetObject(Strings.LogFileNames.oh9b2a94NS(6566), Resources.resourceCulture);
 			return (Bitmap)@object;
@@ -131,7 +131,7 @@ namespace LinkSubmitTool.Properties
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[SpecialName]
-		internal static Bitmap GetBitmap10()
+		internal static Bitmap LoadBitmap10()
 		{
 			object @object = Resources.Manager.GetObject(Strings.LogFileNames.oh9b2a94NS(6580), Resources.resourceCulture);
 			return (Bitmap)@object;
@@ -139,7 +139,7 @@ namespace LinkSubmitTool.Properties
 
 		[SpecialName]
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static Bitmap GetBitmap11()
+		internal static Bitmap LoadBitmap11()
 		{
 			object @object = Resources.Manager.GetObject(Strings.LogFileNames.oh9b2a94NS(6616), Resources.resourceCulture);
 			return (Bitmap)@object;
@@ -147,7 +147,7 @@ namespace LinkSubmitTool.Properties
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[SpecialName]
-		internal static Bitmap GetBitmap12()
+		internal static Bitmap LoadBitmap12()
 		{
 			object @object = Resources.Manager.GetObject(Strings.LogFileNames.oh9b2a94NS(6640), Resources.resourceCulture);
 			return (Bitmap)@object;
@@ -155,7 +155,7 @@ namespace LinkSubmitTool.Properties
 
 		[SpecialName]
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal static Bitmap GetBitmap13()
+		internal static Bitmap LoadBitmap13()
 		{
 			object @object = Resources.Manager.GetObject(Strings.LogFileNames.oh9b2a94NS(6674), Resources.resourceCulture);
 			return (Bitmap)@object;
