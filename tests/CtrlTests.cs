@@ -5,7 +5,7 @@ using System.Threading;
 using System.Windows.Forms;
 using X.CommLib.Ctrl.Forms;
 using X.CommLib.Ctrl.Logs;
-using X.CommLib.Logs;
+using X.CommLib.Threader;
 using Xunit;
 
 namespace Tests

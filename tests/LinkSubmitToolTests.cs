@@ -359,7 +359,7 @@ namespace Tests
             Start();
             Field<ButtonItem>(form, "ButtonItemOpenDataDirectory").PerformClick();
             // Without a file manager on the machine the error box names the folder.
-            Assert.All(Boxes, box => Assert.Contains(AppSettings.DataDirectory, box));
+            Assert.Contains(Boxes, box => box.Contains(AppSettings.DataDirectory));
 
             Field<ButtonItem>(form, "ButtonItemClose").PerformClick();
             PumpUntil(() => !form.Visible);

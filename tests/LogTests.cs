@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using log4net;
 using X.CommLib.Logs;
+using X.CommLib.Threader;
 using Xunit;
 
 namespace Tests

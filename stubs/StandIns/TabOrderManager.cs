@@ -9,14 +9,8 @@ namespace SMcMaster
     {
         public enum TabScheme
         {
-            /// <summary>Leave the tab order as it is.</summary>
-            None,
-
             /// <summary>Row by row: by top, then by left.</summary>
-            AcrossFirst,
-
-            /// <summary>Column by column: by left, then by top.</summary>
-            DownFirst
+            AcrossFirst
         }
 
         private readonly Control container;
@@ -28,23 +22,16 @@ namespace SMcMaster
 
         public void SetTabOrder(TabScheme scheme)
         {
-            if (scheme != TabScheme.None)
-            {
-                SetTabOrder(container, scheme);
-            }
+            SetTabOrder(container);
         }
 
-        private static void SetTabOrder(Control parent, TabScheme scheme)
+        private static void SetTabOrder(Control parent)
         {
-            var children = parent.Controls.Cast<Control>();
-            var ordered = scheme == TabScheme.AcrossFirst
-                ? children.OrderBy(c => c.Top).ThenBy(c => c.Left)
-                : children.OrderBy(c => c.Left).ThenBy(c => c.Top);
             var index = 0;
-            foreach (var child in ordered.ToList())
+            foreach (var child in parent.Controls.Cast<Control>().OrderBy(c => c.Top).ThenBy(c => c.Left).ToList())
             {
                 child.TabIndex = index++;
-                SetTabOrder(child, scheme);
+                SetTabOrder(child);
             }
         }
     }

@@ -7,8 +7,7 @@ namespace X.CommLib.Ctrl.Forms
 {
     /// <summary>
     /// Static helpers for error, info and question dialogs. Every overload ends in one that takes a
-    /// display function, so a host can swap the dialog for all callers at once. The owner-first
-    /// overloads are also extension methods (<c>this.ShowInfo(...)</c>).
+    /// display function, so a host can swap the dialog for all callers at once.
     /// </summary>
     public static class MessageBoxHelper
     {
@@ -130,7 +129,7 @@ namespace X.CommLib.Ctrl.Forms
                 defaultButton);
         }
 
-        public static DialogResult ShowQuestion(this IWin32Window owner,
+        public static DialogResult ShowQuestion(IWin32Window owner,
             string message,
             string title,
             MessageBoxButtons buttons = MessageBoxButtons.YesNo,

@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using X.CommLib.Ctrl.Forms;
 using X.CommLib.Ctrl.Properties;
-using X.CommLib.Logs;
+using X.CommLib.Threader;
 
 namespace X.CommLib.Ctrl.Logs
 {

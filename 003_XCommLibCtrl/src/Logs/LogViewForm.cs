@@ -3,7 +3,6 @@ using System.Linq;
 using System.Windows.Forms;
 using X.CommLib.Ctrl.Forms;
 using X.CommLib.Ctrl.Properties;
-using X.CommLib.Logs;
 using X.CommLib.Threader;
 
 namespace X.CommLib.Ctrl.Logs

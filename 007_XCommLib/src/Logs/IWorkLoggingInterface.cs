@@ -1,3 +1,5 @@
+using X.CommLib.Threader;
+
 namespace X.CommLib.Logs
 {
     /// <summary>

@@ -7,6 +7,7 @@ using log4net;
 using log4net.Appender;
 using log4net.Config;
 using log4net.Layout;
+using X.CommLib.Threader;
 
 namespace X.CommLib.Logs
 {

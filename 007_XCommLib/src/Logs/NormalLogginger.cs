@@ -1,4 +1,5 @@
 using System;
+using X.CommLib.Threader;
 
 namespace X.CommLib.Logs
 {

@@ -1,6 +1,6 @@
 using System;
 
-namespace X.CommLib.Logs
+namespace X.CommLib.Threader
 {
     /// <summary>
     /// 日志事件处理
