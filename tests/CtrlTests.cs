@@ -50,6 +50,30 @@ namespace Tests
         }
 
         [Fact]
+        public void AWorkersNotificationShowsOnTheUiThreadAndIsWaitedForUntilItCloses()
+        {
+            using (var form = new Form())
+            {
+                form.Show();
+                NotificationForm notification = null;
+                var worker = new Thread(() =>
+                {
+                    notification = NotificationForm.ShowNotification("title", "message", 60);
+                    notification.WaitFormThreadExist();
+                });
+                worker.Start();
+                PumpUntil(() => notification != null);
+
+                // Created on this (UI) thread, not on a thread with a message loop of its own.
+                Assert.False(notification.InvokeRequired);
+                Assert.True(worker.IsAlive);
+                notification.Close();
+                PumpUntil(() => !worker.IsAlive);
+                Assert.False(worker.IsAlive);
+            }
+        }
+
+        [Fact]
         public void MessageBoxHelperShowsThroughTheCustomFunction()
         {
             object[] shown = null;

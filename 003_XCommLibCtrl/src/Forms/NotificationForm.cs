@@ -6,7 +6,7 @@ namespace X.CommLib.Ctrl.Forms
 {
     /// <summary>
     /// A small window in the lower right corner of the screen that shows a message and closes
-    /// itself after some seconds. It runs on its own UI thread, so a worker thread can show it.
+    /// itself after some seconds. A worker thread can show it.
     /// </summary>
     public class NotificationForm : Form
     {
@@ -28,10 +28,10 @@ namespace X.CommLib.Ctrl.Forms
             closeTimer.Tick += (sender, e) => Close();
         }
 
-        /// <summary>Shows the notification on its own UI thread and returns it at once.</summary>
+        /// <summary>Shows the notification on the program's UI thread and returns it at once.</summary>
         public static NotificationForm ShowNotification(string title, string message, double seconds)
         {
-            return WinFormExtension.StartFormInOtherThread(() => new NotificationForm(title, message, seconds));
+            return WinFormExtension.ShowFormOnUiThread(() => new NotificationForm(title, message, seconds));
         }
 
         protected override void OnShown(EventArgs e)

@@ -12,11 +12,11 @@ namespace X.CommLib.Ctrl.Forms
         {
         }
 
-        /// <summary>Shows the notification on its own UI thread and returns it at once.</summary>
+        /// <summary>Shows the notification on the program's UI thread and returns it at once.</summary>
         public static UpdateNotificationForm ShowUpdateNotification(string appName, Version localVersion,
             Version remoteVersion, double seconds)
         {
-            return WinFormExtension.StartFormInOtherThread(
+            return WinFormExtension.ShowFormOnUiThread(
                 () => new UpdateNotificationForm(appName, localVersion, remoteVersion, seconds));
         }
     }

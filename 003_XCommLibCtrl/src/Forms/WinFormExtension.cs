@@ -13,8 +13,9 @@ namespace X.CommLib.Ctrl.Forms
     /// </summary>
     public static class WinFormExtension
     {
-        /// <summary>The UI thread of each form started by <see cref="StartFormInOtherThread{TForm}"/>.</summary>
-        private static readonly ConditionalWeakTable<Form, Thread> FormThreads = new ConditionalWeakTable<Form, Thread>();
+        /// <summary>Set when each form shown by <see cref="ShowFormOnUiThread{TForm}"/> has closed.</summary>
+        private static readonly ConditionalWeakTable<Form, ManualResetEvent> FormsClosed =
+            new ConditionalWeakTable<Form, ManualResetEvent>();
 
         /// <summary>
         /// Runs the method on the control's UI thread and waits for it; on that thread it runs
@@ -139,40 +140,35 @@ namespace X.CommLib.Ctrl.Forms
         }
 
         /// <summary>
-        /// Waits until the UI thread of a form started in its own thread has ended, that is until
-        /// the form has closed. Other forms return at once.
+        /// Waits until a form shown by <see cref="ShowFormOnUiThread{TForm}"/> has closed. Other
+        /// forms return at once. Called from a worker, never from the UI thread.
         /// </summary>
         public static void WaitFormThreadExist(this Form form)
         {
-            Thread thread;
-            if (form != null && FormThreads.TryGetValue(form, out thread))
+            ManualResetEvent closed;
+            if (form != null && FormsClosed.TryGetValue(form, out closed))
             {
-                thread.Join();
+                closed.WaitOne();
             }
         }
 
         /// <summary>
-        /// Creates a form on a new UI thread and runs its message loop there until the form
-        /// closes. Returns once the form's handle exists, so any thread can reach it by Invoke.
+        /// Creates and shows a form on the program's UI thread, that of its first open form, and
+        /// returns it once shown, so a worker thread can show a window. Under Mono all windows share
+        /// one X connection, so a second thread with a message loop of its own would take the events
+        /// that the UI thread waits for.
         /// </summary>
-        internal static TForm StartFormInOtherThread<TForm>(Func<TForm> createForm) where TForm : Form
+        internal static TForm ShowFormOnUiThread<TForm>(Func<TForm> createForm) where TForm : Form
         {
             TForm form = null;
-            using (var created = new ManualResetEvent(false))
+            Application.OpenForms[0].Invoke(() =>
             {
-                var thread = new Thread(() =>
-                {
-                    form = createForm();
-                    var handle = form.Handle;
-                    created.Set();
-                    Application.Run(form);
-                }) {IsBackground = true};
-                thread.SetApartmentState(ApartmentState.STA);
-                thread.Start();
-                created.WaitOne();
-                FormThreads.Add(form, thread);
-            }
-
+                form = createForm();
+                var closed = new ManualResetEvent(false);
+                form.FormClosed += (sender, e) => closed.Set();
+                FormsClosed.Add(form, closed);
+                form.Show();
+            });
             return form;
         }
     }
