@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using Dapper;
 using DevComponents.DotNetBar;
@@ -146,6 +147,27 @@ namespace Tests
                 Assert.Equal(new[] {"网站", "关键词", "软件"}, Rows(home).Select(row => row[0]));
                 onColumnClick.Invoke(list, new object[] {new ColumnClickEventArgs(3)});
                 Assert.Equal(new[] {"软件", "关键词", "网站"}, Rows(home).Select(row => row[0]));
+            }
+        }
+
+        [Fact]
+        public void AWorkerEmptiesTheListInOneStepOnTheListsUiThread()
+        {
+            WriteFile("a.txt", "网站 关键词");
+            using (var form = new Form())
+            {
+                var home = ShowHome(form, false);
+                Assert.NotEmpty(Run(home));
+                var clearWordDictionary = typeof(HomeControl).GetMethod("ClearWordDictionary", BindingFlags.NonPublic | BindingFlags.Instance);
+                // While this UI thread holds the words, only a clear made on it can finish; a clear on the worker's
+                // own thread would wait, as a paint meanwhile would find the list's words gone.
+                lock (Field<object>(home, "keywordDictionary"))
+                {
+                    var clear = Task.Run(() => clearWordDictionary.Invoke(home, null));
+                    PumpUntil(() => clear.IsCompleted);
+                    Assert.True(clear.IsCompleted);
+                    Assert.Empty(Rows(home));
+                }
             }
         }
 

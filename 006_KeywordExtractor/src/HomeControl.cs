@@ -161,13 +161,17 @@ namespace KeywordExtractor
 
         private void ClearWordDictionary()
         {
-            lock (keywordDictionary)
+            // The clear and the refresh run in one step on the list's UI thread, so no paint asks
+            // for a word that is gone. The refresh is immediate so the old results vanish at once,
+            // without waiting for the 500 ms throttle.
+            wordListViewEx.Invoke(() =>
             {
-                keywordDictionary.Clear();
-            }
-            // The refresh is immediate so the old results vanish at once, without waiting for the
-            // 500 ms throttle.
-            UpdateWordListView(true);
+                lock (keywordDictionary)
+                {
+                    keywordDictionary.Clear();
+                }
+                UpdateWordListView(true);
+            });
         }
 
         private void ExportButtonXClick(object sender, EventArgs e)
