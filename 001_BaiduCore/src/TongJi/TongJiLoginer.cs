@@ -238,8 +238,6 @@ namespace Baidu.Core.TongJi
 		/// <returns>配置信息</returns>
 		private JObject SiteConfig(string content)
 		{
-			string cookies = string.Empty;
-			content = WebRequestCtrl.GetWebContent("http://tongji.baidu.com/web/9964163/overview/sole?siteId", null, ref cookies, 3);
 			Match matchConfig = Regex.Match(content, @"T.extend\(T.config,(?<code>.*)\);");
 			var codeGroup = matchConfig.Groups["code"];
 			if (!codeGroup.Success) throw new NotSupportedException("没有从页面中解析出站点信息");
