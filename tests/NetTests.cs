@@ -1,9 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using Baidu.Core.LinkSubmit;
 using X.CommLib.Net.AutoUpdate;
+using X.CommLib.Net.WebRequestHelper;
 using Xunit;
 
 namespace Tests
@@ -87,6 +90,52 @@ namespace Tests
         public void AMissingUpdateInfoIsReportedAsNoUpdateInformation()
         {
             Assert.Contains("未在远程发现更新信息", SilentUpdate(new Version(1, 0)));
+        }
+
+        [Fact]
+        public void EverySetCookieEntryOfAHeaderIsKept()
+        {
+            var header = new NameValueCollection { { "Set-Cookie", "a=1; Path=/" }, { "Set-Cookie", "b=2; Path=/" } };
+
+            Assert.Equal("a=1;b=2", CookiesHelper.FormatCookie(header));
+        }
+
+        [Fact]
+        public void ARelativeFiddlerRequestKeepsTheHostPortAndTheQuery()
+        {
+            // Under Mono the query parser switches its domain's configuration to System.Web's, which would hide the
+            // local server's address from the other tests: the request is read in a domain of its own.
+            var domain = AppDomain.CreateDomain("fiddler", null, AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                domain.DoCallBack(ShowFiddlerRequest);
+                var shown = (string)domain.GetData("shown");
+
+                Assert.Contains("Path # /page", shown);
+                Assert.Contains("id # 7", shown);
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
+
+        private static void ShowFiddlerRequest()
+        {
+            var file = Path.GetTempFileName();
+            File.WriteAllLines(file, new[] { "GET /page?id=7 HTTP/1.1", "Host: www.example.com:8080" });
+            var trace = new StringWriter();
+            Trace.Listeners.Add(new TextWriterTraceListener(trace));
+            try
+            {
+                CookiesHelper.ShowFiddlerGetUrls(file, file);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+            Trace.Flush();
+            AppDomain.CurrentDomain.SetData("shown", trace.ToString());
         }
     }
 }

@@ -328,7 +328,7 @@ namespace X.CommLib.Net.AwesomiumHelp
                         throw new NotSupportedException("无法加载文档对象");
                     }
 
-                    JSValue eventObject = document.Invoke("HTMLEvents");
+                    JSValue eventObject = document.Invoke("createEvent", new JSValue("HTMLEvents"));
                     if (eventObject == null)
                     {
                         throw new NotSupportedException("创建事件对象失败");
@@ -1105,6 +1105,10 @@ namespace X.CommLib.Net.AwesomiumHelp
         /// <remarks>实际方式：之前新版监听到的点击测试方式 - 模拟鼠标点击。</remarks>
         public void SetCheckBoxElementValue(JSObject element, bool @checked = true)
         {
+            if (this.GetCheckBoxElementcheckStatus(element) == @checked)
+            {
+                return;
+            }
             this.ClickElementEx(element, new Padding(3));
         }
 
@@ -1153,6 +1157,7 @@ namespace X.CommLib.Net.AwesomiumHelp
                     this.DisposeElements(element);
                     return true;
                 }
+                this.DisposeElements(element);
                 if (DateTime.Now <= toEndTime)
                 {
                     continue;

@@ -66,14 +66,14 @@ namespace X.CommLib.Net.IeManagement
 				{
 					var classCode = win.ClassName;
 
-					// Every top-level window of this dialog class is matched, whichever process
-					// owns it.
-					if (classCode.IndexOf("#32770") != -1)
+					// A top-level window of this dialog class is matched only when this process,
+					// which hosts the IE control, owns it.
+					if (classCode.IndexOf("#32770") != -1 && win.Process.Id == System.Diagnostics.Process.GetCurrentProcess().Id)
 					{
 						return true;
 					}
 
-					if (string.Compare(win.Process.MainModule.FileName, "iexplore", true) == 0)
+					if (string.Compare(win.Process.ProcessName, "iexplore", true) == 0)
 					{
 						return true;
 					}

@@ -86,8 +86,8 @@ namespace X.CommLib.Net.IeWebControls
 
 
 		/// <summary>
-		/// The handler is added on every call and never removed, so earlier waits keep receiving
-		/// events and setting their old wait handles.
+		/// The handler is added for this wait only: it is removed and the wait handle disposed
+		/// when the wait ends.
 		/// </summary>
 		public FinishResult WaitNavigate(MethodInvoker invoker = null, bool waitDocLoaded = true, int waitTimeout = 30)
 		{
@@ -97,7 +97,7 @@ namespace X.CommLib.Net.IeWebControls
 
 			// The handler is attached before the invoker runs so that a completion raised during
 			// the navigate call itself is not missed.
-			IeWebControl.OnIeWebControlNavigateEvent += (sender, args) =>
+			IeWebNavigateEventHandler handler = (sender, args) =>
 			{
 				switch (args.NavigatedType)
 				{
@@ -126,20 +126,28 @@ namespace X.CommLib.Net.IeWebControls
 						break;
 				}
 			};
-
-			if (invoker != null)
+			IeWebControl.OnIeWebControlNavigateEvent += handler;
+			try
 			{
-				invoker();
-			}
+				if (invoker != null)
+				{
+					invoker();
+				}
 
-			// The timeout is in seconds; the default of 30 waits half a minute before reporting
-			// TimeOut.
-			if (manualEvent.WaitOne(TimeSpan.FromSeconds(waitTimeout)))
+				// The timeout is in seconds; the default of 30 waits half a minute before reporting
+				// TimeOut.
+				if (manualEvent.WaitOne(TimeSpan.FromSeconds(waitTimeout)))
+				{
+					return finishResult;
+				}
+
+				return FinishResult.TimeOut;
+			}
+			finally
 			{
-				return finishResult;
+				IeWebControl.OnIeWebControlNavigateEvent -= handler;
+				manualEvent.Dispose();
 			}
-
-			return FinishResult.TimeOut;
 		}
 	}
 }

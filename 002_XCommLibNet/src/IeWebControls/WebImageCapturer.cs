@@ -239,15 +239,15 @@ namespace X.CommLib.Net.IeWebControls
 		{
 			var clientSize = new SystemWindow(webControl.IeWinHandle).Size;
 
-			// A scrollbar takes up client area only when the content is larger than the window on
-			// that axis, so it is subtracted only in that case.
+			// Content wider than the window adds the horizontal scrollbar, which takes height; content
+			// taller than it adds the vertical one, which takes width.
 			if (scroolSize.Width > clientSize.Width)
 			{
-				clientSize.Width -= SystemInformation.VerticalScrollBarWidth;
+				clientSize.Height -= SystemInformation.HorizontalScrollBarHeight;
 			}
 			if (scroolSize.Height > clientSize.Height)
 			{
-				clientSize.Height -= SystemInformation.HorizontalScrollBarHeight;
+				clientSize.Width -= SystemInformation.VerticalScrollBarWidth;
 			}
 
 			return clientSize;

@@ -32,7 +32,7 @@ namespace X.CommLib.Net.RasManagement
 
         private void LoadFromAppReader(AppConfigReader reader)
         {
-            Enable = reader.GetAppBool("AutoDailEnable", false);
+            Enable = reader.GetAppBool("AutoDialEnable", false);
             ConnName = reader.GetAppString("AutoDialEntryName", string.Empty);
             Account = reader.GetAppString("AutoDialAccount", string.Empty);
             Pass = reader.GetAppString("AutoDialPass", string.Empty);

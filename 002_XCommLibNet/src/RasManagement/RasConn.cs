@@ -10,14 +10,14 @@ namespace X.CommLib.Net.RasManagement
         public Int32 dwSize;
         //Handle to the RAS connection.
         public IntPtr hrasconn;
-        //Device Name.
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 129)]
-        public String szDeviceName;
-        //Device Type.
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 17)]
-        public String szDeviceType;
         //Entry Name.
         [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 257)]
         public String szEntryName;
+        //Device Type.
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 17)]
+        public String szDeviceType;
+        //Device Name.
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 129)]
+        public String szDeviceName;
     };
 }

@@ -129,18 +129,18 @@ namespace X.CommLib.Net.RasManagement
             /// With CharSet.Auto on NT-based Windows these are inline UTF-16 buffers, so SizeConst
             /// counts characters, not bytes.
             /// </summary>
-            [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.ByValTStr, SizeConst = RAS_MaxEntryName)]
+            [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.ByValTStr, SizeConst = RAS_MaxEntryName + 1)]
             public string szEntryName;
-            [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.ByValTStr, SizeConst = RAS_MaxDeviceType)]
+            [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.ByValTStr, SizeConst = RAS_MaxDeviceType + 1)]
             public string szDeviceType;
-            [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.ByValTStr, SizeConst = RAS_MaxDeviceName)]
+            [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.ByValTStr, SizeConst = RAS_MaxDeviceName + 1)]
             public string szDeviceName;
             [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.ByValTStr, SizeConst = MAX_PATH)]
             public string szPhonebook;
             public int dwSubEntry;
             public Guid guidEntry;
             public int dwFlags;
-            public Guid luid;
+            public long luid;
 
         }
 

@@ -248,7 +248,8 @@ namespace X.CommLib.Net.RasManagement
             var pathes = GetRasPhoneBookPaths(bookType);
             if (pathes.Length == 0)
             {
-                return null;
+                // No phonebook file exists yet: the current user's one is created when it is opened.
+                return RasPhoneBook.GetPhoneBookPath(RasPhoneBookType.User);
             }
             return pathes[0];
         }

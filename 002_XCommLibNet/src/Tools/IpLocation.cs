@@ -29,7 +29,8 @@ namespace X.CommLib.Net.Tools
             return new IpLocation
                        {
                            Country = Country,
-                           Area = Area
+                           Area = Area,
+                           IpAddress = IpAddress
                        };
         }
 

@@ -246,9 +246,13 @@ namespace X.CommLib.Net.WebRequestHelper
         header )
         {
         // Set-Cookie takes priority, and Cookie is used only when no Set-Cookie entry exists.
+        // Several Set-Cookie entries are joined with ';', as GetResponseCookies does.
+        string[]
+            setCookies =
+                header.GetValues ( "Set-Cookie" );
         string
             cookieString =
-                header.Get ( "Set-Cookie" ) ?? header.Get ( "Cookie" );
+                setCookies != null ? string.Join ( ";" , setCookies ) : header.Get ( "Cookie" );
         return cookieString != null ?
                FormatCookie (
                    cookieString
@@ -419,25 +423,29 @@ namespace X.CommLib.Net.WebRequestHelper
         )
         {
         System.Diagnostics.Trace.WriteLine ( string.Empty );
-        // The encoding argument is not passed on, so each helper falls back to Encoding.Default.
+        // Each helper reads the files with the given encoding, Encoding.Default when none is given.
         ShowFiddlerGetUrls (
             file1
             , file2
+            , encoding
             );
         System.Diagnostics.Trace.WriteLine ( string.Empty );
         ShowFiddlerPostParams (
             file1
             , file2
+            , encoding
             );
         System.Diagnostics.Trace.WriteLine ( string.Empty );
         ShowFiddlerPostCooKies (
             file1
             , file2
+            , encoding
             );
         System.Diagnostics.Trace.WriteLine ( string.Empty );
         ShowFiddlerSetCookies (
             file1
             , file2
+            , encoding
             );
         }
 
@@ -713,8 +721,8 @@ namespace X.CommLib.Net.WebRequestHelper
         string
             getUrl =
                 urlReg.Match ( getUrlLine ).Groups[ "url" ].Value;
-        // An absolute request URL is used as it stands. Otherwise the Host header is joined with
-        // the path, and the result always uses http.
+        // An absolute request URL is used as it stands. Otherwise the Host header (with any port)
+        // is joined with the path and query, and the result always uses http.
         if( Uri.IsWellFormedUriString ( getUrl , UriKind.Absolute ) )
             {
             return new Uri ( getUrl , UriKind.Absolute );
@@ -736,7 +744,7 @@ namespace X.CommLib.Net.WebRequestHelper
             }
         var
             uriBuilder =
-                new UriBuilder ( Uri.UriSchemeHttp , hostValue ) { Path = getUrl };
+                new UriBuilder ( Uri.UriSchemeHttp + Uri.SchemeDelimiter + hostValue + getUrl );
 
         return uriBuilder.Uri;
         }
