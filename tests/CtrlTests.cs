@@ -1,9 +1,12 @@
 using System;
 using System.Drawing;
+using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using X.CommLib.Ctrl.Forms;
+using X.CommLib.Ctrl.Langs;
 using X.CommLib.Ctrl.Logs;
 using X.CommLib.Threader;
 using Xunit;
@@ -138,6 +141,27 @@ namespace Tests
 
                 Assert.Equal(uiThread, readThread);
                 Assert.Equal("abc", readText);
+            }
+        }
+
+        [Fact]
+        public void TheCultureFileWinsOverItsParentCultureFile()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "langs-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                File.WriteAllText(Path.Combine(folder, "zh-CN.ini"), "[Strings]\nTitle=简体\n");
+                File.WriteAllText(Path.Combine(folder, "zh.ini"), "[Strings]\nTitle=中文\nOnlyParent=父\n");
+
+                var manager = LangManager.LoadLangManager(CultureInfo.GetCultureInfo("zh-CN"), null, folder);
+
+                Assert.Equal("简体", manager.GetString("Title"));
+                Assert.Equal("父", manager.GetString("OnlyParent"));
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
             }
         }
     }

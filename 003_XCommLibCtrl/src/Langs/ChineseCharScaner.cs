@@ -183,16 +183,17 @@ namespace X.CommLib.Ctrl.Langs
             MatchEvaluator replaceFunc = match =>
             {
                 // Comments become spaces of the same length, keeping CR and LF. Line count and
-                // column positions therefore stay the same.
+                // column positions therefore stay the same. String and char literals stay as they are.
+                if (match.Value[0] == '"' || match.Value[0] == '@' || match.Value[0] == '\'') return match.Value;
                 var arr = Array.ConvertAll(match.Value.ToCharArray(), c => c == '\r' || c == '\n' ? c : ' ');
                 return new string(arr);
             };
-            content = Regex.Replace(content, @"(//.*?$)|(/\*.*?\*/)", replaceFunc,
+            content = Regex.Replace(content, @"('(\\.|[^'\\])')|(@""(""""|[^""])*"")|(""(\\.|[^""\\\r\n])*"")|(//.*?$)|(/\*.*?\*/)", replaceFunc,
                 RegexOptions.Multiline | RegexOptions.Singleline);
             // Also blanks the bodies of methods whose names start with "Test", using balancing
             // groups to match nested braces.
             content = Regex.Replace(content,
-                @"(\w+ )*\w+ Test[^(]*\(.*?\)\W*{[^{}]*(((?'Open'{)[^{}]*)+((?'-Open'})[^{}]*)+)*(?(Open)(?!))}",
+                @"(\w+ )*\w+ Test\w*\s*\(.*?\)\W*{[^{}]*(((?'Open'{)[^{}]*)+((?'-Open'})[^{}]*)+)*(?(Open)(?!))}",
                 replaceFunc,
                 RegexOptions.Multiline | RegexOptions.Singleline);
 

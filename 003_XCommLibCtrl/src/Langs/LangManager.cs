@@ -194,11 +194,12 @@ namespace X.CommLib.Ctrl.Langs
         public static LangManager LoadLangManager(CultureInfo cultureInfo, LangManager defaultManager = null, string langDirecotry = null)
         {
             var prevManager = defaultManager;
-            // This goes from the most specific culture up to the most general. Each file found
-            // wraps the manager built so far, so the last one loaded (the most general) ends up
-            // outermost. For zh-CN with files for "zh-CN" and "zh", a lookup checks zh.ini first,
-            // then zh-CN.ini, then defaultManager. The result is null when no file exists and no
-            // default was given.
+            // This goes from the most specific culture up to the most general, and the files found
+            // are then loaded from the most general down. Each file wraps the manager built so far,
+            // so the most specific one ends up outermost. For zh-CN with files for "zh-CN" and "zh",
+            // a lookup checks zh-CN.ini first, then zh.ini, then defaultManager. The result is null
+            // when no file exists and no default was given.
+            var fileNames = new Stack<string>();
             do
             {
                 var cultureName = cultureInfo.Name;
@@ -212,11 +213,16 @@ namespace X.CommLib.Ctrl.Langs
                 var filePath = GetLangFilePath(langDirecotry, fileName);
                 if (File.Exists(filePath))
                 {
-                    prevManager = LoadLangManager(fileName, prevManager, langDirecotry);
+                    fileNames.Push(fileName);
                 }
 
                 cultureInfo = cultureInfo.Parent;
             } while (true);
+
+            foreach (var fileName in fileNames)
+            {
+                prevManager = LoadLangManager(fileName, prevManager, langDirecotry);
+            }
 
             return prevManager;
         }

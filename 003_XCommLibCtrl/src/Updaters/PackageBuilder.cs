@@ -122,6 +122,7 @@ namespace X.CommLib.Ctrl.Updaters
             switch (compression)
             {
                 case FileItem.CompressFormat.None:
+                    CreateDirectory(targetPath);
                     File.Copy(sourcePath, targetPath, true);
                     break;
                 case FileItem.CompressFormat.Zip:
@@ -138,7 +139,7 @@ namespace X.CommLib.Ctrl.Updaters
             var sourceFileName = Path.GetFileName(targetPath);
             var outputFolder = Path.GetDirectoryName(targetPath);
 
-            using (var zip = new ZipFile(sourcePath))
+            using (var zip = new ZipFile(sourcePath, Encoding.Default))
             {
                 var entry = zip[sourceFileName];
                 if (entry == null) throw new ApplicationException(string.Format("在{0}中未找到打包文件{1}",sourcePath,sourceFileName));

@@ -24,6 +24,7 @@ namespace X.CommLib.Ctrl.Updaters
         {
             this.PubDate = DateTime.Now;
             this.ForceUpdate = true;
+            this.Description = new Description(Description.DescType.Text, string.Empty);
         }
         /// <summary>
         /// 名称
@@ -269,7 +270,7 @@ namespace X.CommLib.Ctrl.Updaters
 
             do
             {
-                if (FileItem.IsFileItemNode(fileNavigator)) continue;
+                if (!FileItem.IsFileItemNode(fileNavigator)) continue;
                 var item = new FileItem();
                 item.Read(fileNavigator);
                 this.AddFileItems(item);
