@@ -370,11 +370,14 @@ namespace Tests
         {
             fixture.Server.AddSite("big.lst.example", LocalServerFixture.Token, 1000);
             fixture.Server.AddSite("small.lst.example", LocalServerFixture.Token, 30);
+            fixture.Server.AddSite("exact.lst.example", LocalServerFixture.Token, 2);
             Start();
             Import(Enumerable.Range(0, 120).Select(i => "http://big.lst.example/" + i)
-                .Concat(Enumerable.Range(0, 40).Select(i => "http://small.lst.example/" + i)).ToArray());
+                .Concat(Enumerable.Range(0, 40).Select(i => "http://small.lst.example/" + i))
+                .Concat(new[] { "http://exact.lst.example/1", "http://exact.lst.example/2" }).ToArray());
 
-            Poll();
+            // A last batch that uses up the quota exactly leaves no link behind: the site succeeded.
+            Assert.Contains("exact.lst.example" + Environment.NewLine + "成功！", Poll());
 
             Assert.Equal(new[] { 1, 50, 50, 19 }, Batches("big.lst.example"));
             Assert.Equal(new[] { 1, 29 }, Batches("small.lst.example"));

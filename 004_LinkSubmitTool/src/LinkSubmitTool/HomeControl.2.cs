@@ -492,6 +492,10 @@ namespace LinkSubmitTool
 
                 UpdateListItem(items);
 
+                // A last batch that was sent and used up the quota exactly leaves no link behind; a
+                // last batch refused for quota sent nothing and still fails below.
+                if (!itemList.Any() && items.Any(item => item.Status == WorkStatus.Successful)) break;
+
                 if (quota.HasValue && quota.Value <= 0)
                 {
                     throw new ApplicationException(string.Format("The quota for {0} is used. Try again tomorrow.", site));

@@ -671,6 +671,9 @@ namespace LinkSubmitTool
                 SetRemainText(site, remainNumber);
                 SetListItem(workItems);
 
+                // A last batch that was sent and used up the quota exactly leaves no link behind, so
+                // the site is done; a last batch refused for quota sent nothing and still fails below.
+                if (workItemList.Count <= 0 && workItems.Any(item => item.Status == WorkStatus.Successful)) break;
                 // If no quota comes back, every later batch is one link. A quota of zero or less
                 // ends this site with an exception, which DoWork records as a site failure before
                 // going on to the next site.

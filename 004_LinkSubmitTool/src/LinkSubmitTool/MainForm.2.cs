@@ -549,7 +549,7 @@ namespace LinkSubmitTool
 
         private void btnOpenLogFile_Click(object sender, EventArgs e)
         {
-            this.DoViewHelp();
+            ShellOpener.OpenFolder(this, AppSettings.LogDirecotry, "日志文件目录");
         }
 
         #endregion
