@@ -57,7 +57,7 @@ namespace Tests
         [Fact]
         public void StartSignsInStartsTheWordSystemLogsReadyAndChecksForUpdatesSilently()
         {
-            WordSystem.TryExit(out _);
+            Assert.True(WordSystem.TryExit(out _));
             using (var form = new MainForm())
             {
                 AnswerMessageBoxes();

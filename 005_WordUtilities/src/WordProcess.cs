@@ -93,7 +93,7 @@ namespace WordUtilities {
                                                      return new Keyword {
                                                          Word = match.Groups [ "word" ].Value ,
                                                          Type = match.Groups [ "type" ].Value ,
-                                                         Weight = double.Parse ( match.Groups [ "weight" ].Value ) ,
+                                                         Weight = double.Parse ( match.Groups [ "weight" ].Value , System.Globalization.CultureInfo.InvariantCulture ) ,
                                                          Degree = degreeGroup.Success ? int.Parse ( degreeGroup.Value ) : 0
                                                      };
                                                  };

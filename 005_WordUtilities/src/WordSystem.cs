@@ -98,9 +98,9 @@ namespace WordUtilities {
         /// 更细粒度切分语句，只返回切分后的词列表
         /// </summary>
         public static string [] GetFinerSegment ( string text ) {
-            // The engine output is separated by '#'. When there are no pieces, the whole input
-            // comes back as the only element, so a non-null result is never empty.
-            var strings = GetString ( XNLPIR_FinerSegment ( text ) ).Split ( new [] { '#' } , StringSplitOptions.RemoveEmptyEntries );
+            // The engine output is separated by '#'. When there are no pieces (or no output), the
+            // whole input comes back as the only element, so the result is never empty.
+            var strings = ( GetString ( XNLPIR_FinerSegment ( text ) ) ?? string.Empty ).Split ( new [] { '#' } , StringSplitOptions.RemoveEmptyEntries );
             return strings.Length == 0 ? new []{
                 text
             } : strings;
@@ -178,7 +178,8 @@ namespace WordUtilities {
         }
 
         /// <summary>
-        /// Any exception from Exit is caught and handed back through error instead of being thrown.
+        /// Any exception from Exit is caught and handed back through error instead of being thrown;
+        /// the result is true when the engine shut down.
         /// </summary>
         public static bool TryExit ( out Exception error ) {
             error = null;
@@ -188,7 +189,7 @@ namespace WordUtilities {
             catch (Exception ex) {
                 error = ex;
             }
-            return error != null;
+            return error == null;
         }
     }
 }

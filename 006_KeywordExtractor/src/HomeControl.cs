@@ -203,7 +203,9 @@ namespace KeywordExtractor
             var res = new List<string>();
             foreach (var searchPattern in new string[] { "*.txt", "*.html", "*.htm" })
             {
-                foreach (var file in Directory.GetFiles(dataDirectory, searchPattern, SearchOption.AllDirectories))
+                // On Windows "*.htm" also matches ".html" files, so only the pattern's exact extension is kept.
+                foreach (var file in Directory.GetFiles(dataDirectory, searchPattern, SearchOption.AllDirectories)
+                    .Where(path => string.Equals(Path.GetExtension(path), searchPattern.Substring(1), StringComparison.OrdinalIgnoreCase)))
                 {
                     var fileInfo = new FileInfo(file);
                     // Files over 900 KiB (921,600 bytes) are cut into chunks of at most that size.
@@ -622,10 +624,7 @@ namespace KeywordExtractor
                     {
                         var item1 = getWorkItemFunc(word1);
                         var item2 = getWorkItemFunc(word2);
-                        // The weight difference is scaled by 100 and rounded, so weights closer
-                        // than about 0.005 compare as equal. For example, 0.304 − 0.301 gives 0.3,
-                        // which rounds to 0.
-                        return Convert.ToInt32(100d * (item1.Weight - item2.Weight));
+                        return item1.Weight.CompareTo(item2.Weight);
                     };
                     break;
                 case 3:
