@@ -81,7 +81,7 @@ namespace X.CommLib.Consoles
 			    }
 
                 if (step > _maxStep)
-					throw new ArgumentOutOfRangeException(
+					throw new ArgumentOutOfRangeException("step",
 						String.Format(Resources.ProcessCtrl_SetStep_ProgressValuesIsNotGreaterThan, _maxStep));
 				double precent = CountStepPrecent(step, _maxStep);
 				// A change smaller than 0.0001 percentage points is not redrawn.

@@ -176,11 +176,13 @@ namespace X.CommLib.DataBase
 		    // rollback done by RunSql.
 		    RunSqlFunc<T, TConnection, TTransaction> func2= (TConnection conn, TTransaction transaction)=>
 			{
-				var command = conn.CreateCommand();
-				if(transaction!=null)
-					command.Transaction = transaction;
-				
-				return func((TCommand) command);
+				using (var command = conn.CreateCommand())
+				{
+					if(transaction!=null)
+						command.Transaction = transaction;
+					
+					return func((TCommand) command);
+				}
 			};
 		    
 			return RunSql(connection,func2,readOnly, needTranscation);
@@ -199,10 +201,10 @@ namespace X.CommLib.DataBase
 				needOpenConection = true;
 			}
 			DbTransaction transaction = null;
-			if(needTransaction)
-				transaction = (DbTransaction)connection.BeginTransaction();
 			try
 			{
+				if(needTransaction)
+					transaction = (DbTransaction)connection.BeginTransaction();
 				T ret = DataBaseTools.RunSqlCommand<T, TConnection, DbTransaction, TCommand>(connection, func,
 				                                                                             transaction);
 				if(transaction!=null)

@@ -83,11 +83,11 @@ namespace X.CommLib.IO
             {
                 return;
             }
-            // Earlier records are cleared. The zero entry gives the start title its own row in
-            // ShowDetail.
+            // Earlier records are cleared and the watch restarts from zero. The zero entry gives the
+            // start title its own row in ShowDetail.
             timeSpanList.Clear();
             OutputInfos(title);
-            stopwatch.Start();
+            stopwatch.Restart();
             timeSpanList.Add(new KeyValuePair<string, TimeSpan>(title, TimeSpan.Zero));
         }
 

@@ -14,7 +14,7 @@ namespace X.CommLib.Miscellaneous
         /// <summary>
         /// 当前使用的配置
         /// </summary>
-        protected readonly Configuration Configuration;
+        protected Configuration Configuration;
         /// <summary>
         /// 取得全部的键名
         /// </summary>
@@ -63,8 +63,8 @@ namespace X.CommLib.Miscellaneous
         /// <param name="configuration"></param>
         protected AppConfigReader(Configuration configuration)
         {
-            // The Configuration is fixed for the life of the instance. Every read here and every
-            // write in AppConfigWriter goes through it.
+            // Every read here and every write in AppConfigWriter goes through this Configuration;
+            // only Refresh replaces it, with the file as it is on disk.
             Configuration = configuration;
         }
         #region public static methods
@@ -300,7 +300,7 @@ namespace X.CommLib.Miscellaneous
         public string GetConnectionString(string key)
         {
             var connection = Configuration.ConnectionStrings.ConnectionStrings[key];
-            string result = connection.ConnectionString;
+            string result = connection == null ? null : connection.ConnectionString;
             return result;
         }
         #endregion
@@ -310,6 +310,10 @@ namespace X.CommLib.Miscellaneous
         public void Refresh()
         {
             ConfigurationManager.RefreshSection("appSettings");
+            lock (SyncRoot)
+            {
+                Configuration = LoadConfiguration(Configuration.FilePath);
+            }
         }
 
         /// <summary>

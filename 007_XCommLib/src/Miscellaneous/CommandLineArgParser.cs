@@ -36,12 +36,12 @@ namespace X.CommLib.Miscellaneous
             {
                 if (headIsPath)
                 {
-                    // The first argument becomes AppPath here, but AddArgs below also parses it.
-                    // It has no split flag, so it is stored under the empty key.
+                    // The first argument becomes AppPath and is not parsed as an argument.
                     AppPath = args[0];
+                    args = args.Skip(1).ToArray();
                 }
+                AddArgs(args);
             }
-            AddArgs(args);
         }
         /// <summary>
         /// 参数解析
@@ -190,14 +190,15 @@ namespace X.CommLib.Miscellaneous
             }
             //对所有引号进行转义
             value = value.Replace("\"", "\\\"");
-            //末尾的反斜杠数量加倍
-            value = Regex.Replace(value, @"(\\)+$", match => new string('\\', match.Value.Length * 2));
-            // Doubling the trailing backslashes keeps the closing quote added below from being
-            // read as escaped: C:\My Dir\ becomes "C:\My Dir\\". Only a space triggers quoting.
+            // Only a space triggers quoting.
             if (value.IndexOf(" ", StringComparison.Ordinal) == -1)
             {
                 return value;
             }
+            //末尾的反斜杠数量加倍
+            value = Regex.Replace(value, @"(\\)+$", match => new string('\\', match.Value.Length * 2));
+            // Doubling the trailing backslashes keeps the closing quote added below from being
+            // read as escaped: C:\My Dir\ becomes "C:\My Dir\\".
             return string.Format("\"{0}\"", value);
         }
         /// <summary>

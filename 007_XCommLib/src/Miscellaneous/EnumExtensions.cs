@@ -158,9 +158,10 @@ namespace X.CommLib.Miscellaneous
         /// <returns></returns>
         public static T Parse(string value)
         {
-            // Enum.Parse takes a numeric string or member names separated by commas. It matches
-            // names case-sensitively and throws ArgumentException on an unknown name.
-            return (T)Enum.Parse(typeof(T), value);
+            // Enum.Parse takes a numeric string or member names separated by commas, so the "|"
+            // separators are turned into commas. It matches names case-sensitively and throws
+            // ArgumentException on an unknown name.
+            return (T)Enum.Parse(typeof(T), value.Replace('|', ','));
         }
         /// <summary>
         /// 枚举扩展功能
@@ -179,11 +180,17 @@ namespace X.CommLib.Miscellaneous
         public static T TryParse(object value, T defaultValue)
         {
             // Only a single defined name or value passes. A combination such as 7 is not a defined
-            // member, so defaultValue comes back. IsDefined throws if value is null, or if its
-            // type is not T, T's underlying type or string.
-            if (Enum.IsDefined(typeof(T), value))
+            // member, so defaultValue comes back; so does a null value, or one whose type is not
+            // T, T's underlying type or string, for which IsDefined throws.
+            try
             {
-                return Parse(value);
+                if (Enum.IsDefined(typeof(T), value))
+                {
+                    return Parse(value);
+                }
+            }
+            catch (ArgumentException)
+            {
             }
             return defaultValue;
         }

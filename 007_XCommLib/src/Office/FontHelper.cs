@@ -15,9 +15,11 @@ namespace X.CommLib.Office
 
         public bool FontIsInstalled(string name)
         {
-            InstalledFontCollection collection = new InstalledFontCollection();
-            // Matching is by family name only and ignores case, so "arial" matches "Arial".
-            return Array.Exists(collection.Families, family => string.Compare(name, family.Name, StringComparison.OrdinalIgnoreCase) == 0);
+            using (InstalledFontCollection collection = new InstalledFontCollection())
+            {
+                // Matching is by family name only and ignores case, so "arial" matches "Arial".
+                return Array.Exists(collection.Families, family => string.Compare(name, family.Name, StringComparison.OrdinalIgnoreCase) == 0);
+            }
         }
 
         public void InstallFontFile(string filePath)
@@ -150,13 +152,15 @@ namespace X.CommLib.Office
             string fontInfPath = string.IsNullOrEmpty(filePath) ? "fontinst.inf" : Path.Combine(filePath, "fontinst.inf");
             if (File.Exists(fontInfPath))
             {
-                System.Diagnostics.Process process = System.Diagnostics.Process.Start(installer);
-                if (process != null)
+                using (System.Diagnostics.Process process = System.Diagnostics.Process.Start(installer))
                 {
-                    // The wait is capped at 5000 ms; a slower installer keeps running after this
-                    // method returns.
-                    process.WaitForExit(5000);
-                    return;
+                    if (process != null)
+                    {
+                        // The wait is capped at 5000 ms; a slower installer keeps running after this
+                        // method returns.
+                        process.WaitForExit(5000);
+                        return;
+                    }
                 }
             }
             else
@@ -168,10 +172,12 @@ namespace X.CommLib.Office
                     string destPath = CopyFontToFontsDirectory(fontPath);
                     // Without fontinst.inf, the installer is run once per .ttf, passing the path
                     // already copied into Fonts.
-                    System.Diagnostics.Process process = System.Diagnostics.Process.Start(installer, destPath);
-                    if (process != null)
+                    using (System.Diagnostics.Process process = System.Diagnostics.Process.Start(installer, destPath))
                     {
-                        process.WaitForExit(5000);
+                        if (process != null)
+                        {
+                            process.WaitForExit(5000);
+                        }
                     }
                 }
             }

@@ -28,9 +28,8 @@ namespace X.CommLib.Office
             {
                 HashCodeCreater creater = new HashCodeCreater();
                 byte[] code = creater.GetHashCode(stream);
-                // Each byte is written as unpadded hex, so 0x0A becomes "a" and not "0a"; the
-                // length varies and different byte sequences can produce the same string.
-                return string.Join(string.Empty, Array.ConvertAll(code, code1 => code1.ToString("x")));
+                // Each byte is written as two hex digits, so 0x0A becomes "0a".
+                return string.Join(string.Empty, Array.ConvertAll(code, code1 => code1.ToString("x2")));
             }
         }
 

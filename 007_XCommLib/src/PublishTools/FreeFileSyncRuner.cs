@@ -141,14 +141,23 @@ namespace X.CommLib.PublishTools
                 if(variables.Length>0)
                 {
                     startInfo.UseShellExecute = false;
+                    if (appPath == configPath)
+                    {
+                        // Without the shell a document cannot start: cmd's start opens it by its
+                        // file type, waits for it and hands the variables on.
+                        startInfo.FileName = "cmd.exe";
+                        startInfo.Arguments = string.Format("/c start \"\" /wait \"{0}\"", configPath);
+                    }
                     Array.ForEach(variables, pair =>
                     {
                         startInfo.EnvironmentVariables[pair.Key] = pair.Value;
                     });
                 }
 
-                Process process = Process.Start(startInfo);
-                process.WaitForExit();
+                using (Process process = Process.Start(startInfo))
+                {
+                    process.WaitForExit();
+                }
             }
         }
         /// <summary>

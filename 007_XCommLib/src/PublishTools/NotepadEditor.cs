@@ -36,12 +36,14 @@ namespace X.CommLib.PublishTools
             try
             {
                 File.WriteAllText(tempFile, message);
-                Process process = Process.Start("Notepad.exe", tempFile);
-                if (process == null)
+                using (Process process = Process.Start("Notepad.exe", tempFile))
                 {
-                    throw new NotSupportedException("无法控制记事本");
+                    if (process == null)
+                    {
+                        throw new NotSupportedException("无法控制记事本");
+                    }
+                    process.WaitForExit();
                 }
-                process.WaitForExit();
 
                 return File.ReadAllText(tempFile);
             }

@@ -119,6 +119,8 @@ namespace X.CommLib.Securities
             {
                 provider.GenerateKey();
                 key = provider.Key;
+                // The generated key is kept in Key, so the data stays readable when it is not saved.
+                this.Key = key;
             }
             return key;
         }

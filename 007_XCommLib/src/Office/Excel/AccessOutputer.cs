@@ -94,7 +94,7 @@ namespace X.CommLib.Office.Excel
                 dataReader.Reset();
                 while (dataReader.MoveNext())
                 {
-                    WriteExcelData(connection, sheetName, dataReader.Current, columns);
+                    WriteExcelData(connection, sheetName, dataReader.Current, columns, dataReader is ISqlDataReader);
                 }
                 connection.Close();
             }

@@ -178,9 +178,12 @@ namespace X.CommLib.Office.Excel
         {
             try
             {
-                // A null object throws ArgumentNullException here; the finally only clears the
-                // local copy.
-                Marshal.ReleaseComObject(obj);
+                // A null object was never created, so there is nothing to release; the finally only
+                // clears the local copy.
+                if (obj != null)
+                {
+                    Marshal.ReleaseComObject(obj);
+                }
             }
             finally
             {
