@@ -21,7 +21,7 @@ namespace Tests
         }
 
         /// <summary>What the action writes to the Trace listeners.</summary>
-        private static string Traced(Action action)
+        internal static string Traced(Action action)
         {
             var trace = new StringWriter();
             var listener = new TextWriterTraceListener(trace);

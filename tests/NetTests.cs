@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using Baidu.Core.LinkSubmit;
@@ -124,18 +123,14 @@ namespace Tests
         {
             var file = Path.GetTempFileName();
             File.WriteAllLines(file, new[] { "GET /page?id=7 HTTP/1.1", "Host: www.example.com:8080" });
-            var trace = new StringWriter();
-            Trace.Listeners.Add(new TextWriterTraceListener(trace));
             try
             {
-                CookiesHelper.ShowFiddlerGetUrls(file, file);
+                AppDomain.CurrentDomain.SetData("shown", CommLibTests.Traced(() => CookiesHelper.ShowFiddlerGetUrls(file, file)));
             }
             finally
             {
                 File.Delete(file);
             }
-            Trace.Flush();
-            AppDomain.CurrentDomain.SetData("shown", trace.ToString());
         }
     }
 }
