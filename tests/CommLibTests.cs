@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>The helpers of 007 that the parts build on.</summary>
+    /// <summary>The helpers of X.CommLib that the parts build on.</summary>
     public class CommLibTests
     {
         [Flags]

@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>The WinForms helpers of 003 on real controls (under Xvfb).</summary>
+    /// <summary>The WinForms helpers of X.CommLib.Ctrl on real controls (under Xvfb).</summary>
     public class CtrlTests
     {
         /// <summary>Pumps this thread's messages until the condition holds, for 10 s at most.</summary>

@@ -22,7 +22,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// KeywordExtractor (006) jobs through its own forms and classes (under Xvfb), then the rules the
+    /// KeywordExtractor jobs through its own forms and classes (under Xvfb), then the rules the
     /// jobs rest on. The program keeps its settings and user words in its data folder; the settings
     /// a test changes are put back afterwards. The update check goes to the local server.
     /// </summary>

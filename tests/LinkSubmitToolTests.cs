@@ -17,7 +17,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// LinkSubmitTool (004) jobs through MainForm, HomeControl and their dialogs (under Xvfb), then the
+    /// LinkSubmitTool jobs through MainForm, HomeControl and their dialogs (under Xvfb), then the
     /// rules polling rests on. The application-data folder is a fresh temp folder for each test; the
     /// link-submit API and the update check are the local server. Message boxes are answered through
     /// MessageBoxHelper.CustomerMessageBoxFunc, dialogs by a timer once they show.

@@ -1,6 +1,6 @@
 /*
  * NlpriWrapper.c -- a STAND-IN for the native NLPIR word-segmentation engine wrapper
- * ("NlpriWrapper") that 005_WordUtilities/src/WordSystem.cs calls through P/Invoke.
+ * ("NlpriWrapper") that WordUtilities/src/WordSystem.cs calls through P/Invoke.
  * It is NOT the real NLPIR engine and holds none of its code or data: it is plain code written
  * from what the C# callers need, doing simple but real work on the text it is given
  * (forward-maximum-matching segmentation against a small word list, part-of-speech tags from that

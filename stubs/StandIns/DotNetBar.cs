@@ -1,5 +1,5 @@
 // Stand-in for DevComponents DotNetBar (namespace DevComponents.DotNetBar), NOT the real library.
-// Written from what the callers in 004_LinkSubmitTool and 006_KeywordExtractor use, on plain
+// Written from what the callers in LinkSubmitTool and KeywordExtractor use, on plain
 // Windows Forms controls. Style-only properties just store their value.
 using System;
 using System.Collections.ObjectModel;
