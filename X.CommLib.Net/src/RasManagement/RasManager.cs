@@ -76,14 +76,14 @@ namespace X.CommLib.Net.RasManagement
             // If no buffer is passed, the cb is filled with the required size
             // and the return code is ERROR_BUFFER_TOO_SMALL or 0 if no other 
             // RAS connections are active.
-            if (result == 0 && connections == 0)
+            if (result == ERROR_SUCCESS && connections == 0)
             {
                 // Returns an empty array, never null, when no connection is active.
                 return new RASCONN[0];
             }
             // 603 (ERROR_BUFFER_TOO_SMALL) is the expected reply to the sizing call, so it is
             // treated like success here.
-            if (result == 0 || result == ERROR_BUFFER_TOO_SMALL)
+            if (result == ERROR_SUCCESS || result == ERROR_BUFFER_TOO_SMALL)
             {
                 // Allocate the structure array to receive data.
                 RASCONN[] conns = new RASCONN[connections];
@@ -97,7 +97,7 @@ namespace X.CommLib.Net.RasManagement
                 // Call again to get the data.
                 result = RasEnumConnections(conns, ref cb, out connections);
 
-                if (result != 0)
+                if (result != ERROR_SUCCESS)
                 {
                     // A connection that appears between the two calls can make this second call
                     // fail with 603.
