@@ -172,15 +172,9 @@ namespace X.CommLib.Net.WebRequestHelper
 
             // A value of exactly "deleted" is never added and never overwrites, so the old value
             // under that key stays in place. The match is case-sensitive.
-            var
-                bFound =
-                    value != "deleted";
-            if( bFound )
+            if( value != "deleted" )
                 {
-                bool
-                    b =
-                        cookieDictionary.ContainsKey ( key );
-                if( !b )
+                if( !cookieDictionary.ContainsKey ( key ) )
                     {
                     cookieDictionary.Add (
                         key
@@ -569,12 +563,9 @@ namespace X.CommLib.Net.WebRequestHelper
             if( bSplited &&
                 !string.IsNullOrEmpty ( key ) )
                 {
-                var
-                    b =
-                        cookieDictionary.ContainsKey ( key );
                 // The first sighting adds the key even when its value is null or empty, so the key
                 // is kept as present.
-                if( !b )
+                if( !cookieDictionary.ContainsKey ( key ) )
                     {
                     cookieDictionary.Add (
                         key
@@ -904,10 +895,7 @@ namespace X.CommLib.Net.WebRequestHelper
             string
                 key =
                     kv.Key;
-            var
-                b =
-                    cookies2.ContainsKey ( key );
-            if( b )
+            if( cookies2.ContainsKey ( key ) )
                 {
                 // Both values are printed under the same key, one after the other, and nothing
                 // marks whether they are equal.
