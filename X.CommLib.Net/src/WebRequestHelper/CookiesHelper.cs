@@ -666,12 +666,8 @@ namespace X.CommLib.Net.WebRequestHelper
             throw new ApplicationException ( "参数行不存在" );
             }
 
-        string
-            line2 =
-                lines[ paramLine ];
-
         return
-            line2;
+            lines[ paramLine ];
         }
 
 
