@@ -487,11 +487,11 @@ namespace X.CommLib.Net.WebRequestHelper
 
         string
             p1 =
-                TestLoadPostParamsFromChromeFile ( file1 , encoding );
+                LoadPostParamsFromFiddlerFile ( file1 , encoding );
 
         string
             p2 =
-                TestLoadPostParamsFromChromeFile ( file2 , encoding );
+                LoadPostParamsFromFiddlerFile ( file2 , encoding );
 
 
         Url.ShowCompareUrlQuery (
@@ -627,7 +627,7 @@ namespace X.CommLib.Net.WebRequestHelper
 
 
     private static string
-    TestLoadPostParamsFromChromeFile(
+    LoadPostParamsFromFiddlerFile(
         string
             filePath
         , Encoding
