@@ -511,11 +511,7 @@ namespace X.CommLib.Net.AwesomiumHelp
         /// <returns></returns>
         public string GetDocumentSource()
         {
-            Func<string> func = () =>
-            {
-                string htmlString = (string)webControl.ExecuteJavascriptWithResult("document.documentElement.outerHTML");
-                return htmlString;
-            };
+            Func<string> func = () => (string)webControl.ExecuteJavascriptWithResult("document.documentElement.outerHTML");
             string current = InvokeMethod(func);
             if (string.IsNullOrWhiteSpace(current))
             {
