@@ -56,7 +56,7 @@ namespace X.CommLib.Net.IeWebControls
 		{
 			if (ieWebControl == null)
 			{
-				throw new ArgumentNullException("ieWebControl", string.Format("初始的内置浏览器无效"));
+				throw new ArgumentNullException("ieWebControl", "初始的内置浏览器无效");
 			}
 
 			IeWebControl = ieWebControl;
