@@ -100,8 +100,8 @@ namespace X.CommLib.Net.RasManagement
             result.AppendLine(string.Format("密码:{0}", this.Pass));
 
             // BookType is shown through its description, not its raw enum value.
-            var t = new ObjectDetailOutput(this.BookType);
-            result.AppendLine(string.Format("地址本:{0}", t.GetDescription()));
+            var bookTypeOutput = new ObjectDetailOutput(this.BookType);
+            result.AppendLine(string.Format("地址本:{0}", bookTypeOutput.GetDescription()));
             result.AppendLine(string.Format("启用:{0}", this.Enable));
             result.AppendLine(string.Format("自动创建:{0}", this.AutoCreateEntry));
             // TimeSpan prints as hh:mm:ss, so the default reads 01:00:00.
