@@ -54,8 +54,7 @@ namespace X.CommLib.Consoles
 			// There are 34 keys. The letters h and q are left out so that no command can shadow
 			// the help and quit keys.
 			const string menuString = "1234567890abcdefgijklmnoprstuvwxyz";
-			bool isOver = menuString.Length < commands.Length;
-			if (isOver)
+			if (menuString.Length < commands.Length)
 				throw new NotSupportedException(
 						String.Format(Resources.ConsoleMenuCommand_BuildCommandMenu_MenuItemOvertop, menuString.Length, commands.Length));
 			var dic = new Dictionary<char, ConsoleCommand>();                        

@@ -45,8 +45,7 @@ namespace X.CommLib.Consoles
 			var left = new byte[C];
 			Array.Copy(bs1, left, (left.Length > bs1.Length) ? bs1.Length : left.Length);
 
-			string temp = defaultEncoding.GetString(left);
-			return temp;
+			return defaultEncoding.GetString(left);
 		}
 	}
 }

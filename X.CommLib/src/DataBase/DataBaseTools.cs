@@ -204,7 +204,7 @@ namespace X.CommLib.DataBase
 			try
 			{
 				if(needTransaction)
-					transaction = (DbTransaction)connection.BeginTransaction();
+					transaction = connection.BeginTransaction();
 				T ret = DataBaseTools.RunSqlCommand<T, TConnection, DbTransaction, TCommand>(connection, func,
 				                                                                             transaction);
 				if(transaction!=null)
@@ -245,8 +245,7 @@ namespace X.CommLib.DataBase
 				{
 					if (transaction != null)
 						command.Transaction = transaction;
-					var result = func(command);
-					return result;
+					return func(command);
 				}
 			}
 			finally

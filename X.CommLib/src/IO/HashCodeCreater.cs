@@ -103,14 +103,12 @@ namespace X.CommLib.IO
         /// </summary>
         public byte[] GetHashCode(Stream stream)
         {
-            HashAlgorithm algorithm = Algorithm;
-            return algorithm.ComputeHash(stream);
+            return Algorithm.ComputeHash(stream);
         }
 
         public byte[] GetHashCode(byte[] source)
         {
-            HashAlgorithm algorithm = Algorithm;
-            return algorithm.ComputeHash(source);
+            return Algorithm.ComputeHash(source);
         }
 
         /// <summary>

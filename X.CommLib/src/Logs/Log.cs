@@ -19,8 +19,7 @@ namespace X.CommLib.Logs
 
         public override string ToString()
         {
-            ObjectDetailOutput outp = new ObjectDetailOutput(this);
-            return outp.ToString(new string[0]);
+            return new ObjectDetailOutput(this).ToString(new string[0]);
         }
 
         public void AttachMessage(string msg)

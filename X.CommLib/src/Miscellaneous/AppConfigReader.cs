@@ -162,8 +162,7 @@ namespace X.CommLib.Miscellaneous
             {
                 throw new FileNotFoundException(Resources.AppConfigReader_LoadConfiguration_MustWantSameFileWithName, mapFileName);
             }
-            var result = ConfigurationManager.OpenExeConfiguration(mapFileName);
-            return result;
+            return ConfigurationManager.OpenExeConfiguration(mapFileName);
         }
         #endregion
 
@@ -300,8 +299,7 @@ namespace X.CommLib.Miscellaneous
         public string GetConnectionString(string key)
         {
             var connection = Configuration.ConnectionStrings.ConnectionStrings[key];
-            string result = connection == null ? null : connection.ConnectionString;
-            return result;
+            return connection == null ? null : connection.ConnectionString;
         }
         #endregion
         /// <summary>
@@ -359,25 +357,23 @@ namespace X.CommLib.Miscellaneous
             }
             // 把程序运行目录下的配置文件理解为其目录
             var imageFullPathFileName = Path.Combine(AppPathBase.RunPath, appFile);
-            var imageFullPathFileAppConfigName = imageFullPathFileName;
             // A relative name is resolved against AppPathBase.RunPath. When no file exists there
             // yet, GetFullPath still returns the combined path in full, normalized form.
-            if (!File.Exists(imageFullPathFileAppConfigName))
+            if (!File.Exists(imageFullPathFileName))
             {
                 // 注意：这里只要是相对目录的文件即可，由于文档规定未使用完全路径的文件会出现奇怪的问题，
                 // 因此转换成为了完全限定的路径
                 return Path.GetFullPath(imageFullPathFileName);
             }
 
-            return imageFullPathFileAppConfigName;
+            return imageFullPathFileName;
         }
 
         private static Configuration LoadCurrentConfiguration()
         {
             // ConfigurationUserLevel.None opens the config file beside the running executable, not
             // a per-user file.
-            var result = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
-            return result;
+            return ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
         }
         #endregion
 

@@ -30,7 +30,7 @@ namespace X.CommLib.PublishTools
                 }
             }
             document.Save(configPath);
-            PostLoggingMessage(string.Format("配置文件清理完成"));
+            PostLoggingMessage("配置文件清理完成");
         }
     }
 }

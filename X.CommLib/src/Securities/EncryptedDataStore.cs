@@ -141,8 +141,7 @@ namespace X.CommLib.Securities
         /// <returns></returns>
         private SymmetricAlgorithm GetProvider()
         {
-            SymmetricAlgorithm provider = this.Provider;
-            return provider ?? new TripleDESCryptoServiceProvider();
+            return this.Provider ?? new TripleDESCryptoServiceProvider();
         }
     }
 }

@@ -126,8 +126,7 @@ namespace X.CommLib.Office.Excel
             // readers get memo columns.
             if (data != null)
             {
-                ISqlDataReader sqlData = data;
-                DataColumn[] columns = sqlData.DataColumnHead;
+                DataColumn[] columns = data.DataColumnHead;
                 SqliteDbCreater.CreateTable(connection, tableName, columns);
                 return Array.ConvertAll(columns, column => column.ColumnName);
             }
