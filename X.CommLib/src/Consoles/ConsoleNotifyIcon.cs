@@ -59,13 +59,13 @@ namespace X.CommLib.Consoles
 			// handlers.
 			if (Menu != null)
 				return Menu;
-			ToolStripMenuItem button1 = CreateButton(Resources.ConsoleNotifyIcon_GetNotifyiconMenu_ShowOrHideConsole, Resources.Console16);
-			button1.Click += ShowConsoleButtonOnClick;
+			ToolStripMenuItem showButton = CreateButton(Resources.ConsoleNotifyIcon_GetNotifyiconMenu_ShowOrHideConsole, Resources.Console16);
+			showButton.Click += ShowConsoleButtonOnClick;
 			ToolStripMenuItem exitButton = CreateButton(Resources.ConsoleNotifyIcon_GetNotifyiconMenu_Exit, Resources.exit16);
 			exitButton.Click += ExitButtonOnClick;
 			return new ContextMenuStrip
 			       	{
-			       		Items = { button1, exitButton },
+			       		Items = { showButton, exitButton },
 			       	};
 		}
 

@@ -38,12 +38,12 @@ namespace X.CommLib.Consoles
 			message = message.Replace("\n", string.Empty);
 			message = message.Replace("\t", string.Empty);
 			var defaultEncoding = System.Text.Encoding.Default;
-			byte[] bs1 = defaultEncoding.GetBytes(message);
+			byte[] bytes = defaultEncoding.GetBytes(message);
 			// The text is cut or zero-padded to exactly WindowWidth bytes in the default encoding.
 			// With width 80, a 100-byte message keeps only its first 80 bytes.
-			int C = Console.WindowWidth;
-			var left = new byte[C];
-			Array.Copy(bs1, left, (left.Length > bs1.Length) ? bs1.Length : left.Length);
+			int width = Console.WindowWidth;
+			var left = new byte[width];
+			Array.Copy(bytes, left, (left.Length > bytes.Length) ? bytes.Length : left.Length);
 
 			return defaultEncoding.GetString(left);
 		}

@@ -66,7 +66,7 @@ namespace X.CommLib.Consoles
 			if(step<0)
 				throw new ArgumentException(
 					String.Format(Resources.ProcessCtrl_SetStep_ProgressValueCannotBeMegative, step));
-			var curms = new Point(Console.CursorLeft, Console.CursorTop);
+			var curPoint = new Point(Console.CursorLeft, Console.CursorTop);
 			try
 			{
 
@@ -94,7 +94,7 @@ namespace X.CommLib.Consoles
 			{
 				// This also runs when the user stops or the step is out of range, so the caller's
 				// cursor is never left on the bar.
-				Console.SetCursorPosition(curms.X, curms.Y);
+				Console.SetCursorPosition(curPoint.X, curPoint.Y);
 			}
 		}
 

@@ -174,7 +174,7 @@ namespace X.CommLib.DataBase
 		{
 		    // Each command gets the transaction, if there is one, so it joins the commit or
 		    // rollback done by RunSql.
-		    RunSqlFunc<T, TConnection, TTransaction> func2= (TConnection conn, TTransaction transaction)=>
+		    RunSqlFunc<T, TConnection, TTransaction> runSqlFunc= (TConnection conn, TTransaction transaction)=>
 			{
 				using (var command = conn.CreateCommand())
 				{
@@ -185,7 +185,7 @@ namespace X.CommLib.DataBase
 				}
 			};
 		    
-			return RunSql(connection,func2,readOnly, needTranscation);
+			return RunSql(connection,runSqlFunc,readOnly, needTranscation);
 		}
 
 		/// <summary>

@@ -71,9 +71,9 @@ namespace X.CommLib.IO
         public static string GetFormatSize(long size)
         {
             // The same capacity, 256, is passed to the call as the buffer size.
-            StringBuilder bufSize = new StringBuilder(256);
-            StrFormatByteSize(size, bufSize, 256);
-            return bufSize.ToString();
+            StringBuilder buffer = new StringBuilder(256);
+            StrFormatByteSize(size, buffer, 256);
+            return buffer.ToString();
         }
     
     }

@@ -35,25 +35,25 @@ namespace X.CommLib.IO
         /// </summary>
         public static byte[] GetHashcode(string localPath, HashAlgorithm hashAlgorithm =null)
         {
-            using (var crator = new HashCodeCreater(hashAlgorithm))
+            using (var creator = new HashCodeCreater(hashAlgorithm))
             {
-                return crator.GetHashCode(localPath);
+                return creator.GetHashCode(localPath);
             }
         }
 
         public static byte[] GetHashcode(Stream stream, HashAlgorithm hashAlgorithm = null)
         {
-            using (var cretor = new HashCodeCreater(hashAlgorithm))
+            using (var creator = new HashCodeCreater(hashAlgorithm))
             {
-                return cretor.GetHashCode(stream);
+                return creator.GetHashCode(stream);
             }
         }
 
         public static byte[] GetHashcode(byte[] source, HashAlgorithm hashAlgorithm = null)
         {
-            using (var cretor = new HashCodeCreater(hashAlgorithm))
+            using (var creator = new HashCodeCreater(hashAlgorithm))
             {
-                return cretor.GetHashCode(source);
+                return creator.GetHashCode(source);
             }
         }
 

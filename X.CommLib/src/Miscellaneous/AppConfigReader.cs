@@ -268,14 +268,14 @@ namespace X.CommLib.Miscellaneous
         /// </example>
         public T GetAppValue<T>(string keyName, Converter<string, T> converter, T defValue = default(T))
         {
-            KeyValueConfigurationElement i;
+            KeyValueConfigurationElement element;
             lock (SyncRoot)
             {
-                i = AppSettings[keyName];
+                element = AppSettings[keyName];
                 // A missing key returns defValue without calling the converter. An empty value
                 // still goes through the converter. The converter runs while SyncRoot is held, so
                 // a slow converter blocks other reads and writes on this instance.
-                return i == null ? defValue : converter(i.Value);
+                return element == null ? defValue : converter(element.Value);
             }
         }
         /// <summary>

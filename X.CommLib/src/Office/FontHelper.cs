@@ -193,8 +193,8 @@ namespace X.CommLib.Office
             AddFontResource(fontName);
             // 0xffff as the window handle broadcasts to all top-level windows; 0x1D is the message
             // passed with it.
-            IntPtr wparam = new IntPtr(0xffff);
-            SendMessage(wparam, 0x1D, IntPtr.Zero, IntPtr.Zero);
+            IntPtr hwnd = new IntPtr(0xffff);
+            SendMessage(hwnd, 0x1D, IntPtr.Zero, IntPtr.Zero);
         }
 
         private void Test()

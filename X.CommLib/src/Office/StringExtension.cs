@@ -29,7 +29,7 @@ namespace X.CommLib.Office
                 HashCodeCreater creater = new HashCodeCreater();
                 byte[] code = creater.GetHashCode(stream);
                 // Each byte is written as two hex digits, so 0x0A becomes "0a".
-                return string.Join(string.Empty, Array.ConvertAll(code, code1 => code1.ToString("x2")));
+                return string.Join(string.Empty, Array.ConvertAll(code, b => b.ToString("x2")));
             }
         }
 
@@ -132,11 +132,11 @@ namespace X.CommLib.Office
             }
             StringBuilder sb = new StringBuilder();
             string flagStr = new string(flags);
-            foreach (char flag in str)
+            foreach (char ch in str)
             {
-                if (flagStr.IndexOf(flag) == -1)
+                if (flagStr.IndexOf(ch) == -1)
                 {
-                    sb.Append(flag);
+                    sb.Append(ch);
                 }
             }
             return sb.ToString();

@@ -39,8 +39,8 @@ namespace X.CommLib.PublishTools
                     return null;
                 }
                 
-                object obj = baseKey.GetValue("InstallDir");
-                return obj == null ? null : Path.Combine(obj.ToString(),"FreeFileSync.exe");
+                object installDir = baseKey.GetValue("InstallDir");
+                return installDir == null ? null : Path.Combine(installDir.ToString(),"FreeFileSync.exe");
             }
         }
 

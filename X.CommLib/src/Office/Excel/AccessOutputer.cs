@@ -144,11 +144,11 @@ namespace X.CommLib.Office.Excel
             }
             // Every column is memo, so a long value such as a 2000-character cell fits without a
             // length limit.
-            string[] columns1 = Array.ConvertAll(columnNames, name => string.Format(" [{0}] memo ", name));
+            string[] columnDefinitions = Array.ConvertAll(columnNames, name => string.Format(" [{0}] memo ", name));
             // 执行创建表的命令
             using (IDbCommand command = connection.CreateCommand())
             {
-                command.CommandText = string.Format("CREATE TABLE [{0}] ( {1} );", tableName, string.Join(", ", columns1));
+                command.CommandText = string.Format("CREATE TABLE [{0}] ( {1} );", tableName, string.Join(", ", columnDefinitions));
                 command.ExecuteNonQuery();
             }
             // 返回创建的列名

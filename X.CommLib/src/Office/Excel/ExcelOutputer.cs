@@ -210,16 +210,16 @@ namespace X.CommLib.Office.Excel
                 return;
             }
             int columnLen = dataReader.ColumnLen;
-            // The name says width, but the value is the row count: for example 101 cells times 7
+            // The row count: for example 101 cells times 7
             // columns gives Length 707, and 707 / 7 = 101 rows.
-            int width = arrayData.Length / columnLen;
+            int rowCount = arrayData.Length / columnLen;
             // 赋值
-            Range range = sheet.get_Range(sheet.Cells[1, 1], sheet.Cells[width, columnLen]);
+            Range range = sheet.get_Range(sheet.Cells[1, 1], sheet.Cells[rowCount, columnLen]);
             range.Value2 = arrayData;
             // 设置文本Type
             range.NumberFormat = "@";
             // 格式化每一个特定的列
-            FormatCells(sheet, width, dataReader);
+            FormatCells(sheet, rowCount, dataReader);
             range.EntireColumn.AutoFit();
             ReleaseObject(range);
         }
