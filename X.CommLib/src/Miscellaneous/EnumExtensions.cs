@@ -93,13 +93,13 @@ namespace X.CommLib.Miscellaneous
             // FlagsAttribute.
             if (!enumType.IsEnum)
             {
-                throw new NotSupportedException(string.Format(Resources.EnumExtensions_EnumExtensions_SupportedEnumerationTypeOnly));
+                throw new NotSupportedException(Resources.EnumExtensions_EnumExtensions_SupportedEnumerationTypeOnly);
             }
             const bool inherit = true;
             var attributes = enumType.GetCustomAttributes(typeof(FlagsAttribute), inherit);
             if ((attributes == null) || (attributes.Length == 0))
             {
-                throw new InvalidEnumArgumentException(string.Format(Resources.EnumExtensions_EnumExtensions_SupportedFlagsPropertyOnly));
+                throw new InvalidEnumArgumentException(Resources.EnumExtensions_EnumExtensions_SupportedFlagsPropertyOnly);
             }
             EnumValue = Combin(values);
         }
