@@ -174,7 +174,7 @@ namespace X.CommLib.DataBase
 		{
 		    // Each command gets the transaction, if there is one, so it joins the commit or
 		    // rollback done by RunSql.
-		    RunSqlFunc<T, TConnection, TTransaction> func2= (TConnection conn, TTransaction transaction)=>
+		    RunSqlFunc<T, TConnection, TTransaction> runSqlFunc= (TConnection conn, TTransaction transaction)=>
 			{
 				using (var command = conn.CreateCommand())
 				{
@@ -185,7 +185,7 @@ namespace X.CommLib.DataBase
 				}
 			};
 		    
-			return RunSql(connection,func2,readOnly, needTranscation);
+			return RunSql(connection,runSqlFunc,readOnly, needTranscation);
 		}
 
 		/// <summary>
@@ -204,7 +204,7 @@ namespace X.CommLib.DataBase
 			try
 			{
 				if(needTransaction)
-					transaction = (DbTransaction)connection.BeginTransaction();
+					transaction = connection.BeginTransaction();
 				T ret = DataBaseTools.RunSqlCommand<T, TConnection, DbTransaction, TCommand>(connection, func,
 				                                                                             transaction);
 				if(transaction!=null)
@@ -245,8 +245,7 @@ namespace X.CommLib.DataBase
 				{
 					if (transaction != null)
 						command.Transaction = transaction;
-					var result = func(command);
-					return result;
+					return func(command);
 				}
 			}
 			finally
