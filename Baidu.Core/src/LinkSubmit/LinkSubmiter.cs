@@ -85,13 +85,12 @@ namespace Baidu.Core.LinkSubmit
 		{
 			return Array.ConvertAll(urls, url =>
 			{
-				SubmitResult result= new SubmitResult
+				return new SubmitResult
 				{
 					Url = url,
 					Success = false,
 					Message = exception.Message
 				};
-				return result;
 			});
 		}
 

@@ -40,8 +40,7 @@ namespace Baidu.Core.TongJi
 		{
 			var parser = this.UserCodeParser;
 			parser.CodeDataGatter = new UserCodeDataGatter(() => GetImageCodeData(home));
-			var userCode = parser.GetUserCode("输入百度统计登录识别码", string.Empty, this.GetImageCodeData(home));
-			return userCode;
+			return parser.GetUserCode("输入百度统计登录识别码", string.Empty, this.GetImageCodeData(home));
 		}
 
 
@@ -241,8 +240,7 @@ namespace Baidu.Core.TongJi
 			Match matchConfig = Regex.Match(content, @"T.extend\(T.config,(?<code>.*)\);");
 			var codeGroup = matchConfig.Groups["code"];
 			if (!codeGroup.Success) throw new NotSupportedException("没有从页面中解析出站点信息");
-			JObject config = JObject.Parse(codeGroup.Value);
-			return config;
+			return JObject.Parse(codeGroup.Value);
 		}
 
 		/// <summary>
