@@ -61,9 +61,9 @@ namespace WordUtilities {
             // A keyword never produced as a segment gets 1, never 0.
             var wordDic = new Dictionary<string , int> ();
             foreach (var word in this.SplitWords ( allText )) {
-                int tmp;
-                wordDic.TryGetValue ( word.Word , out tmp );
-                wordDic [ word.Word ] = tmp + 1;
+                int count;
+                wordDic.TryGetValue ( word.Word , out count );
+                wordDic [ word.Word ] = count + 1;
             }
             foreach (var keyword in keywords) {
                 int degree;
@@ -99,8 +99,8 @@ namespace WordUtilities {
                                                  };
             return matchResults.Cast<Match> ()
                 .Select ( matchResult => new { matchResult , keyword = parseKeywrod ( matchResult ) } )
-                .Where ( am => am.keyword != null )
-                .Select ( am => am.keyword ).ToArray ();
+                .Where ( parsed => parsed.keyword != null )
+                .Select ( parsed => parsed.keyword ).ToArray ();
         }
         /// <summary>
         /// 分离全文的词组
@@ -120,8 +120,8 @@ namespace WordUtilities {
                                                   };
             return matchResults.Cast<Match> ()
                 .Select ( matchResult => new { matchResult , word = parseKeywrod ( matchResult ) } )
-                .Where ( am => am.word != null )
-                .Select ( am => am.word ).ToArray ();
+                .Where ( parsed => parsed.word != null )
+                .Select ( parsed => parsed.word ).ToArray ();
         }
 
         /// <summary>

@@ -68,10 +68,10 @@ namespace WordUtilities {
         /// returns IntPtr.Zero.
         /// </summary>
         internal static IntPtr CreateNlpriHandle () {
-            var intPtr = XCNLPIR_GetActiveInstance ();
-            if (intPtr == IntPtr.Zero)
+            var handle = XCNLPIR_GetActiveInstance ();
+            if (handle == IntPtr.Zero)
                 ThrowLastErrorException ( "无法获取可用的分词器" );
-            return intPtr;
+            return handle;
         }
         /// <summary>
         /// 释放分词的词库
@@ -91,8 +91,8 @@ namespace WordUtilities {
         /// </remarks>
         public static string GetEnglishWordOrign ( string text ) {
             // Falls back to the input text when the engine returns null, empty or whitespace.
-            var str = GetString ( XNLPIR_GetEngWordOrign ( text ) );
-            return string.IsNullOrWhiteSpace ( str ) ? text : str;
+            var origin = GetString ( XNLPIR_GetEngWordOrign ( text ) );
+            return string.IsNullOrWhiteSpace ( origin ) ? text : origin;
         }
         /// <summary>
         /// 更细粒度切分语句，只返回切分后的词列表
@@ -137,9 +137,9 @@ namespace WordUtilities {
         /// <summary>
         /// 从非托管空间调用结果中获取实际字符
         /// </summary>
-        private static string GetString ( IntPtr intPtr ) {
+        private static string GetString ( IntPtr pointer ) {
             // A null pointer maps to null, and callers treat null as no result.
-            return intPtr == IntPtr.Zero ? null : Marshal.PtrToStringAnsi ( intPtr );
+            return pointer == IntPtr.Zero ? null : Marshal.PtrToStringAnsi ( pointer );
         }
         /// <summary>
         /// 执行词库的初始化操作
