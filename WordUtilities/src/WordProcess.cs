@@ -112,14 +112,14 @@ namespace WordUtilities {
                 return new WordInfo [ 0 ];
             // Only tokens followed by a space are matched.
             var matchResults = SplitWordRegex.Matches ( splitWordResult );
-            Func<Match , WordInfo> parseKeywrod = match => {
+            Func<Match , WordInfo> parseWord = match => {
                                                       return new WordInfo {
                                                           Word = match.Groups [ "word" ].Value ,
                                                           Type = match.Groups [ "type" ].Value
                                                       };
                                                   };
             return matchResults.Cast<Match> ()
-                .Select ( matchResult => new { matchResult , word = parseKeywrod ( matchResult ) } )
+                .Select ( matchResult => new { matchResult , word = parseWord ( matchResult ) } )
                 .Where ( parsed => parsed.word != null )
                 .Select ( parsed => parsed.word ).ToArray ();
         }
@@ -155,13 +155,13 @@ namespace WordUtilities {
                 Console.WriteLine ( "初始化词库" );
                 TestInitWordSystem ();
 
-                using (var wordSystem = WordProcess.CreateWordProcess ()) {
+                using (var wordProcess = WordProcess.CreateWordProcess ()) {
                     do {
                         var currentLength = blockLength * k;
                         var currentCount = Math.Min ( currentLength , str.Length );
                         var currentStr = str.Substring ( 0 , currentCount );
                         Console.WriteLine ( string.Format ( "测试长度 {0}" , currentStr.Length ) );
-                        Array.ForEach ( wordSystem.GetKeyWords ( currentStr , 10000 ) , Console.WriteLine );
+                        Array.ForEach ( wordProcess.GetKeyWords ( currentStr , 10000 ) , Console.WriteLine );
                         Console.WriteLine ();
                         if (currentLength > str.Length)
                             break;
@@ -193,17 +193,17 @@ namespace WordUtilities {
             var keywordHashSet = new HashSet<string> ( StringComparer.OrdinalIgnoreCase );
             try {
                 TestInitWordSystem ();
-                Func<string , System.Threading.CancellationToken , bool> forEachWordSystem = ( path , token ) => {
+                Func<string , System.Threading.CancellationToken , bool> processFile = ( path , token ) => {
                                                                                                  // The using block returns the instance to the engine
                                                                                                  // even if reading the file throws.
-                                                                                                 using (var wordSystem = CreateWordProcess ()) {
+                                                                                                 using (var wordProcess = CreateWordProcess ()) {
                                                                                                      var str = System.IO.File.ReadAllText ( path );
                                                                                                      if (enableSplitWords)
-                                                                                                         Array.ForEach ( wordSystem.SplitWords ( str ) , Console.WriteLine );
+                                                                                                         Array.ForEach ( wordProcess.SplitWords ( str ) , Console.WriteLine );
                                                                                                      if (enableKeyWords)
-                                                                                                         Array.ForEach ( wordSystem.GetKeyWords ( str , 10000 ) , AddKeyword );
+                                                                                                         Array.ForEach ( wordProcess.GetKeyWords ( str , 10000 ) , AddKeyword );
                                                                                                      if (enableNewWords)
-                                                                                                         Array.ForEach ( wordSystem.GetNewWords ( str , 10000 ) , Console.WriteLine );
+                                                                                                         Array.ForEach ( wordProcess.GetNewWords ( str , 10000 ) , Console.WriteLine );
                                                                                                      return true;
                                                                                                  }
                                                                                              };
@@ -214,7 +214,7 @@ namespace WordUtilities {
 
                 new X.CommLib.Threader.TaskWorkHelper ()
                     .RunTaskWorks<string , bool> (
-                    forEachWordSystem ,
+                    processFile ,
                     files , 20 , 4
                     );
                 watcher.Stop ( "停止" );
