@@ -28,13 +28,13 @@ namespace X.CommLib.Ctrl.Forms
         public static DialogResult ShowError(string title, Exception exception, bool allowCopyError = true,
             string attachMessage = null)
         {
-            return ShowError((string)null, title, exception, allowCopyError, attachMessage);
+            return ShowError(null, title, exception, allowCopyError, attachMessage);
         }
 
         public static DialogResult ShowError(string message, string title, Exception exception = null,
             bool allowCopyError = true, string attachMessage = null)
         {
-            return ShowError((IWin32Window)null, message, title, exception, allowCopyError, attachMessage);
+            return ShowError(null, message, title, exception, allowCopyError, attachMessage);
         }
 
         public static DialogResult ShowError(CustomerMessageBoxFuncHandle showMsgFunc, IWin32Window owner,
@@ -94,17 +94,17 @@ namespace X.CommLib.Ctrl.Forms
             string message, string title, Exception exception = null,
             bool allowCopyError = true, string attachMessage = null)
         {
-            return ShowError((CustomerMessageBoxFuncHandle)null, owner, message, title, exception, allowCopyError, attachMessage);
+            return ShowError(null, owner, message, title, exception, allowCopyError, attachMessage);
         }
 
         public static DialogResult ShowInfo(string message, string title = null)
         {
-            return ShowInfo((IWin32Window)null, message, title);
+            return ShowInfo(null, message, title);
         }
 
         public static DialogResult ShowInfo(this IWin32Window owner, string message, string title = null)
         {
-            return ShowInfo((CustomerMessageBoxFuncHandle)null, owner, message, title);
+            return ShowInfo(null, owner, message, title);
         }
 
         public static DialogResult ShowInfo(CustomerMessageBoxFuncHandle showMsgFunc, IWin32Window owner, string message,
@@ -136,7 +136,7 @@ namespace X.CommLib.Ctrl.Forms
             MessageBoxIcon icon = MessageBoxIcon.Question,
             MessageBoxDefaultButton defaultButton = MessageBoxDefaultButton.Button1)
         {
-            return ShowQuestion((CustomerMessageBoxFuncHandle)null, owner, message, title, buttons, icon, defaultButton);
+            return ShowQuestion(null, owner, message, title, buttons, icon, defaultButton);
         }
 
         private static CustomerMessageBoxFuncHandle GetMessageBoxFunc()
