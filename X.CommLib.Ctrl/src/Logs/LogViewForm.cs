@@ -107,24 +107,24 @@ namespace X.CommLib.Ctrl.Logs
 
         public void Trigger()
         {
-            var from = LogViewForm;
-            if (from == null || from.IsDisposed)
+            var form = LogViewForm;
+            if (form == null || form.IsDisposed)
             {
                 return;
             }
             MethodInvoker invokeMethod = () =>
             {
-                if (from.Visible)
+                if (form.Visible)
                 {
-                    from.Hide();
+                    form.Hide();
                 }
                 else
                 {
-                    from.Show(this.ownerForm);
+                    form.Show(this.ownerForm);
                 }
             };
             // Queued onto the window's UI thread, so Trigger can be called from any thread.
-            WinFormExtension.BeginInvoke(from, invokeMethod);
+            WinFormExtension.BeginInvoke(form, invokeMethod);
         }
 
         private void LogViewFormOnClosing(object sender, System.ComponentModel.CancelEventArgs e)
