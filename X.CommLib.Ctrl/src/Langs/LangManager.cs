@@ -100,8 +100,7 @@ namespace X.CommLib.Ctrl.Langs
         public static bool HasParent(CultureInfo cultureInfo, string parentName)
         {
             Func<CultureInfo, bool> findCultureInfoFunc = info => parentName.Same(info.Name, true);
-            var ci = EnumParent(cultureInfo, findCultureInfoFunc);
-            return ci != null;
+            return EnumParent(cultureInfo, findCultureInfoFunc) != null;
         }
 
         /// <summary>
@@ -139,8 +138,7 @@ namespace X.CommLib.Ctrl.Langs
         public static bool HasParentId(CultureInfo cultureInfo, int langId)
         {
             Func<CultureInfo, bool> findCultureInfoFunc = info => info.LCID == langId;
-            var ci = EnumParent(cultureInfo, findCultureInfoFunc);
-            return ci != null;
+            return EnumParent(cultureInfo, findCultureInfoFunc) != null;
         }
 
         public static LangManager LoadCurrentLangManager(LangManager defaultManager = null, string langDirecotry = null)
@@ -307,15 +305,13 @@ namespace X.CommLib.Ctrl.Langs
         {
             // Null means a relative "Langs" folder, resolved against the current working
             // directory.
-            langDirecotry = langDirecotry ?? "Langs";
-            return langDirecotry;
+            return langDirecotry ?? "Langs";
         }
 
         private static string GetLangFilePath(string langDirecotry, string langFileName)
         {
             langDirecotry = GetLangDirecotry(langDirecotry);
-            var filePath = Path.Combine(langDirecotry, langFileName);
-            return filePath;
+            return Path.Combine(langDirecotry, langFileName);
         }
 
         internal static void Test()

@@ -117,8 +117,7 @@ namespace X.CommLib.Ctrl.Updaters
 
         public override string ToString()
         {
-            var oo = new ObjectDetailOutput(this);
-            return oo.ToString();
+            return new ObjectDetailOutput(this).ToString();
         }
         /// <summary>
         /// 从远程config文件读配置信息
