@@ -1041,7 +1041,7 @@ namespace LinkSubmitTool
 
         #endregion
 
-        private void listView1_ColumnClick(object sender, ColumnClickEventArgs e)
+        private void listViewEx_ColumnClick(object sender, ColumnClickEventArgs e)
         {
             _columnSorter.ColumnIndex = e.Column;
             listViewEx.Sort();
@@ -1147,7 +1147,7 @@ namespace LinkSubmitTool
             this.listViewEx.TabIndex = 2;
             this.listViewEx.UseCompatibleStateImageBehavior = false;
             this.listViewEx.View = System.Windows.Forms.View.Details;
-            this.listViewEx.ColumnClick += new System.Windows.Forms.ColumnClickEventHandler(this.listView1_ColumnClick);
+            this.listViewEx.ColumnClick += new System.Windows.Forms.ColumnClickEventHandler(this.listViewEx_ColumnClick);
             // columnHeader1
             this.columnHeader1.Text = "状态";
             this.columnHeader1.Width = 80;

@@ -32,7 +32,7 @@ namespace LinkSubmitTool {
             get { return TextBoxX_Content.Lines; }
             set { TextBoxX_Content.Lines = value; }
         }
-        private void Button3_Click(object sender, EventArgs e) {
+        private void BtnX_Ok_Click(object sender, EventArgs e) {
             try {
                 // Needed because BtnX_Ok, unlike BtnX_Cancel, has no DialogResult of its own.
                 DialogResult = DialogResult.OK;
@@ -103,7 +103,7 @@ namespace LinkSubmitTool {
             this.BtnX_Ok.Style = DevComponents.DotNetBar.eDotNetBarStyle.StyleManagerControlled;
             this.BtnX_Ok.TabIndex = 2;
             this.BtnX_Ok.Text = "确定";
-            this.BtnX_Ok.Click += new System.EventHandler(this.Button3_Click);
+            this.BtnX_Ok.Click += new System.EventHandler(this.BtnX_Ok_Click);
             // 
             // BtnX_Cancel
             // 
