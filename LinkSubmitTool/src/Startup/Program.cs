@@ -2,7 +2,6 @@ using System.Windows.Forms;
 using System.IO;
 using X.CommLib.Logs;
 using X.CommLib.Ctrl.Forms;
-using log4net;
 using LinkSubmitTool;
 
 namespace Startup {
@@ -19,7 +18,7 @@ namespace Startup {
             Application.SetCompatibleTextRenderingDefault(false);
             // Set before the main form opens so that helper message boxes use the DotNetBar style.
             MessageBoxHelper.CustomerMessageBoxFunc = DevComponents.DotNetBar.MessageBoxEx.Show;
-            LogHelper.ProcessUnknowError((ILog)null);
+            LogHelper.ProcessUnknowError(null);
             LogHelper.StartLogSystem(Path.Combine(AppSettings.LogDirecotry, AppSettings.AppName));
             Application.Run(new MainForm());
         }
