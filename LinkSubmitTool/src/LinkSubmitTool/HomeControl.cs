@@ -67,16 +67,15 @@ namespace LinkSubmitTool
 
         private void buttonX1_Click(object sender, EventArgs e)
         {
-            var worker = this.backgroundWorker1;
-            if (worker.IsBusy)
+            if (backgroundWorker1.IsBusy)
             {
                 // CancelAsync only raises a flag. The run stops at its next CheckCancelSubmit,
                 // after the batch in progress.
-                worker.CancelAsync();
+                backgroundWorker1.CancelAsync();
             }
             else
             {
-                worker.RunWorkerAsync();
+                backgroundWorker1.RunWorkerAsync();
             }
         }
 
@@ -360,7 +359,7 @@ namespace LinkSubmitTool
 
         private void remainButton_Click(object sender, EventArgs e)
         {
-            var getHost = (Func<string, string>) (url =>
+            Func<string, string> getHost = url =>
                                                       {
                                                           // Only well-formed absolute URLs count here.
                                                           // Uri.Host drops any port, so the hosts queried can
@@ -369,7 +368,7 @@ namespace LinkSubmitTool
                                                               return null;
                                                           var uri = new Uri(url);
                                                           return uri.Host;
-                                                      });
+                                                      };
             var hosts = GetAllWorkItems()
                 .Select(item => new
                                     {
@@ -380,10 +379,9 @@ namespace LinkSubmitTool
                 .Select(e1 => e1.host);
 
             var arr = hosts.Distinct().ToArray();
-            var setting = _setting;
             var form = new RemainForm
                            {
-                               Token = setting.Token,
+                               Token = _setting.Token,
                                Domains = arr,
                            };
             form.ShowDialog(this);
@@ -400,14 +398,13 @@ namespace LinkSubmitTool
                                StartPosition = FormStartPosition.CenterParent
                            };
 
-            var setting = _setting;
-            form.Token = setting.Token;
+            form.Token = _setting.Token;
 
             var res = form.ShowDialog(this);
             if (res != DialogResult.OK)
                 return;
 
-            setting.Token = form.Token;
+            _setting.Token = form.Token;
         }
 
         #endregion
@@ -563,15 +560,11 @@ namespace LinkSubmitTool
                 // thread. The finally block re-enables the buttons even when the run throws.
                 InvokeWorkerButton(true);
 
-                var setting = _setting;
-                var workStore = _workStore;
-                var historyStore = _historyStore;
-
                 // The token and the checkbox value are read once. A token changed during a run
                 // applies only to the next run, and the token button stays enabled while a run is
                 // going.
-                var token = setting.Token;
-                var keepSubmittedItem = setting.KeepSubmitedItem;
+                var token = _setting.Token;
+                var keepSubmittedItem = _setting.KeepSubmitedItem;
 
                 var workItemList = GetNeedSubmitItems();
 
@@ -581,8 +574,8 @@ namespace LinkSubmitTool
                     // When the "do not resubmit" checkbox is on, links found in the submit history
                     // are taken out of this run and saved as successful. They stay in the work
                     // list.
-                    var deleteArray = DeleteRecords(workItemList, historyStore);
-                    workStore.UpdateWrokItem(deleteArray);
+                    var deleteArray = DeleteRecords(workItemList, _historyStore);
+                    _workStore.UpdateWrokItem(deleteArray);
                     SetListItem(deleteArray);
                 }
 
@@ -595,7 +588,7 @@ namespace LinkSubmitTool
                 var unrecognizeArray = MarkUnrecognizeWorkItems(unrecognizeItems);
                 // Links with no readable host are marked failed here and are never grouped or
                 // sent.
-                workStore.UpdateWrokItem(unrecognizeArray);
+                _workStore.UpdateWrokItem(unrecognizeArray);
                 SetListItem(unrecognizeArray);
 
                 var stringBuilder = new StringBuilder();
@@ -609,7 +602,7 @@ namespace LinkSubmitTool
                         // batch still stops the run before the next site.
                         CheckCancelSubmit();
                         // 提交
-                        this.ProcessSiteMessage(key, token, value, workStore, historyStore);
+                        this.ProcessSiteMessage(key, token, value, _workStore, _historyStore);
 
                         // 添加统计文本
                         stringBuilder.AppendLine(key);
@@ -766,8 +759,7 @@ namespace LinkSubmitTool
 
         private void CheckCancelSubmit()
         {
-            var worker = this.backgroundWorker1;
-            if (worker.CancellationPending)
+            if (backgroundWorker1.CancellationPending)
                 throw new OperationCanceledException("用户取消了提交！");
         }
 
@@ -835,8 +827,7 @@ namespace LinkSubmitTool
 
         private void SetRemainText(string site, int? number = null)
         {
-            var labelX = this.labelX1;
-            WinFormExtension.Invoke(labelX, new MethodInvoker(() =>
+            WinFormExtension.Invoke(labelX1, new MethodInvoker(() =>
                                          {
                                              if (!string.IsNullOrWhiteSpace(site))
                                              {
@@ -857,7 +848,7 @@ namespace LinkSubmitTool
                                                  list.Add(newMessage);
                                              }
 
-                                             labelX.Text = string.Join("    ", list);
+                                             labelX1.Text = string.Join("    ", list);
                                          }));
         }
 
@@ -891,7 +882,6 @@ namespace LinkSubmitTool
         /// </summary>
         private void SetListItem(WorkItem[] workItems)
         {
-            var listViewEx = this.listViewEx;
             WinFormExtension.Invoke(listViewEx, new MethodInvoker(() =>
                                                     {
                                                         // Each lookup is a linear search over this snapshot
@@ -899,7 +889,7 @@ namespace LinkSubmitTool
                                                         // costs up to 500,000 checks.
                                                         var listViewItems =
                                                             new ListViewItem[listViewEx.Items.Count];
-                                                        this.listViewEx.Items.CopyTo(listViewItems, 0);
+                                                        listViewEx.Items.CopyTo(listViewItems, 0);
 
                                                         foreach (var item in workItems)
                                                         {
@@ -919,8 +909,7 @@ namespace LinkSubmitTool
         private ListViewItem FindListViewItem(WorkItem workItem, ListViewItem[] arr)
         {
             // Rows are matched by reference to the WorkItem in Tag, not by URL.
-            var item = Array.Find(arr, item1 => item1.Tag == workItem);
-            return item;
+            return Array.Find(arr, item => item.Tag == workItem);
         }
 
         #endregion
@@ -943,10 +932,9 @@ namespace LinkSubmitTool
         {
             return listViewEx.GetControlValue(listView =>
                                                   {
-                                                      Func<ListViewItem, object> evaluator = item => item.Tag;
                                                       return
                                                           (from item in listView.Items.OfType<ListViewItem>()
-                                                           select evaluator(item)).OfType<WorkItem>().ToList();
+                                                           select item.Tag).OfType<WorkItem>().ToList();
                                                   });
         }
 

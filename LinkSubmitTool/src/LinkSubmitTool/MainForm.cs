@@ -85,15 +85,14 @@ namespace LinkSubmitTool
         private void MainForm_OnLogginEvent(object sender, LoggingEventArgs e)
         {
             LogViewControl.AddLogs(sender, e);
-            var logLabelx = LabelX;
             // This handler also runs on the update worker's thread, because the updater's log
             // events are routed here, so the status label is only changed through BeginInvoke.
-            logLabelx.BeginInvoke(() =>
+            LabelX.BeginInvoke(() =>
             {
-                logLabelx.Text = e.Message;
+                LabelX.Text = e.Message;
                 // Color.Empty drops back to the label's default colour, so an error colour does
                 // not stick after the next normal message.
-                logLabelx.ForeColor = e.Error == null ? Color.Empty : Color.Firebrick;
+                LabelX.ForeColor = e.Error == null ? Color.Empty : Color.Firebrick;
             });
             MainForm_OnLogginEvent_Debug(sender, e);
         }
