@@ -375,8 +375,8 @@ namespace LinkSubmitTool
                                         item,
                                         host = getHost(item.Url)
                                     })
-                .Where(e1 => !string.IsNullOrWhiteSpace(e1.host))
-                .Select(e1 => e1.host);
+                .Where(pair => !string.IsNullOrWhiteSpace(pair.host))
+                .Select(pair => pair.host);
 
             var arr = hosts.Distinct().ToArray();
             var form = new RemainForm
@@ -711,11 +711,11 @@ namespace LinkSubmitTool
             // quota is known yet. Example: with 120 links the first call sends 1. If that reply
             // reports 200 remaining, the next calls send 50, 50 and 19. A reported quota of 7 caps
             // the next batch at 7.
-            var tmp = remainNumber ?? 1;
-            tmp = Math.Min(50, tmp);
-            tmp = Math.Min(tmp, workItemList.Count);
+            var batchSize = remainNumber ?? 1;
+            batchSize = Math.Min(50, batchSize);
+            batchSize = Math.Min(batchSize, workItemList.Count);
 
-            var result = new WorkItem[tmp];
+            var result = new WorkItem[batchSize];
             workItemList.CopyTo(0, result, 0, result.Length);
             // The batch is taken off the caller's list here, so the loop in ProcessSiteMessage
             // ends once the list is empty. The removed items are what gets returned and saved.
@@ -739,7 +739,7 @@ namespace LinkSubmitTool
                 var submitResultArray = submit.Submit(arr);
 
                 // 处理结果
-                Array.ForEach(submitResultArray, result1 => SetResultToWorkItem(result1, dictionary));
+                Array.ForEach(submitResultArray, submitResult => SetResultToWorkItem(submitResult, dictionary));
 
                 // This line is only reached when Submit returns. The quota reported for this batch
                 // sizes the next one.

@@ -63,7 +63,7 @@ namespace LinkSubmitTool
                     Site = domain,
                     Token = token,
                 };
-                var r = linkSubmiter.Submit(new string[] { "http://www.linksubmit.example/" });
+                var results = linkSubmiter.Submit(new string[] { "http://www.linksubmit.example/" });
                 // A reported Remain is shown even if the results hold errors. Otherwise an empty
                 // result gives the generic message and a non-empty one gives the first result's
                 // message.
@@ -72,13 +72,13 @@ namespace LinkSubmitTool
                     this.ShowInfo(string.Format("该账号今日推送剩余{0}条（国)，每日不限量推送次数。", linkSubmiter.Remain.Value), "提示");
                     return;
                 }
-                else if (r.Length == 0)
+                else if (results.Length == 0)
                 {
                     throw new ApplicationException("获取推送额度失败，请检查Token和域名是否正确");
                 }
                 else
                 {
-                    throw new ApplicationException(r[0].Message);
+                    throw new ApplicationException(results[0].Message);
                 }
             }
             catch (Exception ex)

@@ -38,8 +38,8 @@ namespace LinkSubmitTool {
                 DialogResult = DialogResult.OK;
                 Close();
             }
-            catch (Exception e1) {
-                MessageBoxHelper.ShowError(this, e1.Message, null, e1);
+            catch (Exception ex) {
+                MessageBoxHelper.ShowError(this, ex.Message, null, ex);
             }
         }
 
