@@ -42,7 +42,7 @@ namespace LinkSubmitTool
         private HomeControl HomeControl;
         private BackgroundWorker _updateWorker;
         private Panel PanelBottom;
-        private LabelX LabelX;
+        private LabelX LabelXStatus;
         private TableLayoutPanel TableLayoutPanelButtons;
         private ButtonX ButtonXShop;
         private ButtonX ButtonXHomepage;
@@ -87,12 +87,12 @@ namespace LinkSubmitTool
             LogViewControl.AddLogs(sender, e);
             // This handler also runs on the update worker's thread, because the updater's log
             // events are routed here, so the status label is only changed through BeginInvoke.
-            LabelX.BeginInvoke(() =>
+            LabelXStatus.BeginInvoke(() =>
             {
-                LabelX.Text = e.Message;
+                LabelXStatus.Text = e.Message;
                 // Color.Empty drops back to the label's default colour, so an error colour does
                 // not stick after the next normal message.
-                LabelX.ForeColor = e.Error == null ? Color.Empty : Color.Firebrick;
+                LabelXStatus.ForeColor = e.Error == null ? Color.Empty : Color.Firebrick;
             });
             MainForm_OnLogginEvent_Debug(sender, e);
         }
@@ -231,7 +231,7 @@ namespace LinkSubmitTool
             TableLayoutPanelButtons = new TableLayoutPanel();
             ButtonXShop = new ButtonX();
             ButtonXHomepage = new ButtonX();
-            LabelX = new LabelX();
+            LabelXStatus = new LabelX();
             MetroShellMain.SuspendLayout();
             MetroTabPanelHome.SuspendLayout();
             MetroTabPanelAbout.SuspendLayout();
@@ -441,7 +441,7 @@ namespace LinkSubmitTool
             // 
             PanelBottom.BackColor = Color.Transparent;
             PanelBottom.Controls.Add(TableLayoutPanelButtons);
-            PanelBottom.Controls.Add(LabelX);
+            PanelBottom.Controls.Add(LabelXStatus);
             PanelBottom.Dock = DockStyle.Bottom;
             PanelBottom.ForeColor = Color.Black;
             PanelBottom.Location = new Point(1, 510);
@@ -495,15 +495,15 @@ namespace LinkSubmitTool
             ButtonXHomepage.TabIndex = 0;
             ButtonXHomepage.Text = StringTable.SWnUyp3De0(5734);
             // 
-            // LabelX
+            // LabelXStatus
             // 
-            LabelX.BackgroundStyle.CornerType = eCornerType.Square;
-            LabelX.ForeColor = Color.Black;
-            LabelX.Location = new Point(20, 3);
-            LabelX.Name = StringTable.SWnUyp3De0(5756);
-            LabelX.Size = new Size(818, 23);
-            LabelX.TabIndex = 0;
-            LabelX.Text = StringTable.SWnUyp3De0(5778);
+            LabelXStatus.BackgroundStyle.CornerType = eCornerType.Square;
+            LabelXStatus.ForeColor = Color.Black;
+            LabelXStatus.Location = new Point(20, 3);
+            LabelXStatus.Name = StringTable.SWnUyp3De0(5756);
+            LabelXStatus.Size = new Size(818, 23);
+            LabelXStatus.TabIndex = 0;
+            LabelXStatus.Text = StringTable.SWnUyp3De0(5778);
             // 
             // MainForm
             // 
