@@ -65,7 +65,7 @@ namespace LinkSubmitTool
             this.btnStart.AccessibleRole = System.Windows.Forms.AccessibleRole.PushButton;
             this.btnStart.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
             this.btnStart.ColorTable = DevComponents.DotNetBar.eButtonColor.OrangeWithBackground;
-            this.btnStart.Image = global::LinkSubmitTool.Properties.Resources.GetBitmap6();
+            this.btnStart.Image = global::LinkSubmitTool.Properties.Resources.LoadBitmap6();
             this.btnStart.Location = new System.Drawing.Point(598, 21);
             this.btnStart.Name = "btnStart";
             this.btnStart.Size = new System.Drawing.Size(183, 36);
@@ -120,7 +120,7 @@ namespace LinkSubmitTool
             // 
             this.btnImport.AccessibleRole = System.Windows.Forms.AccessibleRole.PushButton;
             this.btnImport.ColorTable = DevComponents.DotNetBar.eButtonColor.OrangeWithBackground;
-            this.btnImport.Image = global::LinkSubmitTool.Properties.Resources.GetBitmap4();
+            this.btnImport.Image = global::LinkSubmitTool.Properties.Resources.LoadBitmap4();
             this.btnImport.Location = new System.Drawing.Point(18, 21);
             this.btnImport.Name = "btnImport";
             this.btnImport.Size = new System.Drawing.Size(183, 36);
@@ -257,7 +257,7 @@ namespace LinkSubmitTool
             this.btn_Site.AccessibleRole = System.Windows.Forms.AccessibleRole.PushButton;
             this.btn_Site.Anchor = System.Windows.Forms.AnchorStyles.Top;
             this.btn_Site.ColorTable = DevComponents.DotNetBar.eButtonColor.OrangeWithBackground;
-            this.btn_Site.Image = global::LinkSubmitTool.Properties.Resources.GetBitmap5();
+            this.btn_Site.Image = global::LinkSubmitTool.Properties.Resources.LoadBitmap5();
             this.btn_Site.Location = new System.Drawing.Point(312, 21);
             this.btn_Site.Name = "btn_Site";
             this.btn_Site.Size = new System.Drawing.Size(183, 36);
@@ -269,7 +269,7 @@ namespace LinkSubmitTool
             // 
             // pictureBox2
             // 
-            this.pictureBox2.Image = global::LinkSubmitTool.Properties.Resources.GetBitmap12();
+            this.pictureBox2.Image = global::LinkSubmitTool.Properties.Resources.LoadBitmap12();
             this.pictureBox2.Location = new System.Drawing.Point(207, 21);
             this.pictureBox2.Name = "pictureBox2";
             this.pictureBox2.Size = new System.Drawing.Size(16, 16);
@@ -284,21 +284,21 @@ namespace LinkSubmitTool
             // pictureBox3
             // 
             this.pictureBox3.Anchor = System.Windows.Forms.AnchorStyles.Top;
-            this.pictureBox3.Image = global::LinkSubmitTool.Properties.Resources.GetBitmap12();
+            this.pictureBox3.Image = global::LinkSubmitTool.Properties.Resources.LoadBitmap12();
             this.pictureBox3.Location = new System.Drawing.Point(501, 21);
             this.pictureBox3.Name = "pictureBox3";
             this.pictureBox3.Size = new System.Drawing.Size(16, 16);
             this.pictureBox3.SizeMode = System.Windows.Forms.PictureBoxSizeMode.AutoSize;
             this.superTooltip1.SetSuperTooltip(this.pictureBox3, new DevComponents.DotNetBar.SuperTooltipInfo("Site > Token", "", "STEP1: Click \'Site > Token\'. \r\n \r\nSTEP2: Enter the Token. \r\n \r\nSTEP3: Enter the Site," +
         " eg. http://www.example.com. If the site URL is the same as the one of blog, ple" +
-        "ase input the root path, eg. /. ", global::LinkSubmitTool.Properties.Resources.GetBitmap12(), null, DevComponents.DotNetBar.eTooltipColor.Lemon));
+        "ase input the root path, eg. /. ", global::LinkSubmitTool.Properties.Resources.LoadBitmap12(), null, DevComponents.DotNetBar.eTooltipColor.Lemon));
             this.pictureBox3.TabIndex = 21;
             this.pictureBox3.TabStop = false;
             // 
             // superTooltip1
             // 
             this.superTooltip1.DefaultFont = new System.Drawing.Font("Microsoft YaHei UI", 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(134)));
-            this.superTooltip1.DefaultTooltipSettings = new DevComponents.DotNetBar.SuperTooltipInfo("", "", "", global::LinkSubmitTool.Properties.Resources.GetBitmap12(), null, DevComponents.DotNetBar.eTooltipColor.System, true, false, new System.Drawing.Size(0, 0));
+            this.superTooltip1.DefaultTooltipSettings = new DevComponents.DotNetBar.SuperTooltipInfo("", "", "", global::LinkSubmitTool.Properties.Resources.LoadBitmap12(), null, DevComponents.DotNetBar.eTooltipColor.System, true, false, new System.Drawing.Size(0, 0));
             this.superTooltip1.HoverDelayMultiplier = 1;
             // 
             // btnSelectNS

@@ -184,7 +184,7 @@ namespace LinkSubmitTool
         /// </summary>
         private void DoViewHelp()
         {
-            ShellOpener.OpenUrl(this, Resources.GetText(), "发送邮件反馈");
+            ShellOpener.OpenUrl(this, Resources.LoadString(), "发送邮件反馈");
         }
 
         /// <summary>
