@@ -412,26 +412,22 @@ namespace LinkSubmitTool
                 // Failed and pending links are retried.
                 UpdateUI(true);
 
-                var setting = _setting;
-                var history = _history;
-                var workStore = _workItemStore;
-
-                var token = setting.Token;
-                var keepSubmitedItem = setting.KeepSubmitedItem;
+                var token = _setting.Token;
+                var keepSubmitedItem = _setting.KeepSubmitedItem;
                 var workItemList = GetUncompletedWorkItems();
                 // Links found in the history are marked Successful and removed from workItemList,
                 // so they are never grouped or sent again.
                 if (keepSubmitedItem)
                 {
-                    var subimitedItems = CompleteSubmitted(workItemList, history);
-                    workStore.UpdateWrokItem(subimitedItems);
+                    var subimitedItems = CompleteSubmitted(workItemList, _history);
+                    _workItemStore.UpdateWrokItem(subimitedItems);
                     UpdateListItem(subimitedItems);
                 }
 
                 List<WorkItem> invalidList;
                 var siteItems = GetItemsBySite(workItemList, out invalidList);
                 var invalidItems = CompleteInvalidItems(invalidList);
-                workStore.UpdateWrokItem(invalidItems);
+                _workItemStore.UpdateWrokItem(invalidItems);
                 UpdateListItem(invalidItems);
 
                 var summary = new StringBuilder();
@@ -445,7 +441,7 @@ namespace LinkSubmitTool
                     try
                     {
                         BackgroundCancelCheck();
-                        SubmitItemsBySite(site, token, items, workStore, history);
+                        SubmitItemsBySite(site, token, items, _workItemStore, _history);
                         summary.AppendLine(site);
                         summary.AppendLine(@"All links are submitted.");
                     }
@@ -536,8 +532,7 @@ namespace LinkSubmitTool
             foreach (var item in workItemList)
             {
                 var host = TryParseUrlHost(item.Url);
-                var isEmptyOrNull = string.IsNullOrWhiteSpace(host);
-                if (isEmptyOrNull)
+                if (string.IsNullOrWhiteSpace(host))
                 {
                     invalidList.Add(item);
                     continue;
@@ -665,15 +660,13 @@ namespace LinkSubmitTool
 
         private List<WorkItem> GetWorkItems()
         {
-            var control = listViewEx;
             // The rows are read on the UI thread. The returned WorkItems are the same instances
             // held in the row tags, so changing them changes what the list will show.
-            var list = control.GetControlValue(viewEx =>
+            return listViewEx.GetControlValue(viewEx =>
                             {
                                 var viewItems = viewEx.Items.OfType<ListViewItem>().Select(item=>item.Tag);
                                 return viewItems.OfType<WorkItem>().ToList();
                             });
-            return list;
         }
 
         private List<WorkItem> GetUncompletedWorkItems()
@@ -727,9 +720,8 @@ namespace LinkSubmitTool
                 Token = _setting.Token,
             };
 
-            var settingStore = _setting;
             if (form.ShowDialog(this) != DialogResult.OK) return;
-            settingStore.Token = form.Token;
+            _setting.Token = form.Token;
         }
 
         private void btnExport_Click(object sender, EventArgs e)
@@ -787,8 +779,7 @@ namespace LinkSubmitTool
                     .Where(x => !string.IsNullOrWhiteSpace(x.host))
                     .Select(x=>x.host);
 
-            var store = _setting;
-            var remainForm = new RemainForm {    Token = store.Token, Domains = dbSites.Distinct().ToArray()};
+            var remainForm = new RemainForm {    Token = _setting.Token, Domains = dbSites.Distinct().ToArray()};
 
             remainForm.ShowDialog(this);
         }
