@@ -94,10 +94,10 @@ namespace LinkSubmitTool
                 // not stick after the next normal message.
                 LabelXStatus.ForeColor = e.Error == null ? Color.Empty : Color.Firebrick;
             });
-            MainForm_OnLogginEvent_Debug(sender, e);
+            MainForm_OnLogginEvent_File(sender, e);
         }
 
-        private void MainForm_OnLogginEvent_Debug(object sender, LoggingEventArgs e)
+        private void MainForm_OnLogginEvent_File(object sender, LoggingEventArgs e)
         {
             LogHelper.WriteLog(sender, e);
         }
