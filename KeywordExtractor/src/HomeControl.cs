@@ -42,9 +42,9 @@ namespace KeywordExtractor
         private DevComponents.DotNetBar.ButtonX startButtonX;
         private DevComponents.DotNetBar.Controls.ProgressBarX progressBarX;
         private System.Windows.Forms.ColumnHeader wordColumnHeader;
-        private System.Windows.Forms.ColumnHeader columnHeader2;
+        private System.Windows.Forms.ColumnHeader typeColumnHeader;
         private System.Windows.Forms.ColumnHeader weightColumnHeader;
-        private System.Windows.Forms.ColumnHeader columnHeader4;
+        private System.Windows.Forms.ColumnHeader degreeColumnHeader;
         private System.ComponentModel.BackgroundWorker backgroundWorker;
         private DevComponents.DotNetBar.LabelX labelX2;
         private DevComponents.DotNetBar.Controls.ComboBoxEx taskNumberComboBoxEx;
@@ -685,9 +685,9 @@ namespace KeywordExtractor
             this.selectDirctoryButtonX = new DevComponents.DotNetBar.ButtonX();
             this.wordListViewEx = new DevComponents.DotNetBar.Controls.ListViewEx();
             this.wordColumnHeader = new System.Windows.Forms.ColumnHeader();
-            this.columnHeader2 = new System.Windows.Forms.ColumnHeader();
+            this.typeColumnHeader = new System.Windows.Forms.ColumnHeader();
             this.weightColumnHeader = new System.Windows.Forms.ColumnHeader();
-            this.columnHeader4 = new System.Windows.Forms.ColumnHeader();
+            this.degreeColumnHeader = new System.Windows.Forms.ColumnHeader();
             this.exportCsvButtonX = new DevComponents.DotNetBar.ButtonX();
             this.exportXlsxButtonX = new DevComponents.DotNetBar.ButtonX();
             this.startButtonX = new DevComponents.DotNetBar.ButtonX();
@@ -750,9 +750,9 @@ namespace KeywordExtractor
             this.wordListViewEx.Border.CornerType = DevComponents.DotNetBar.eCornerType.Square;
             this.wordListViewEx.Columns.AddRange(new System.Windows.Forms.ColumnHeader[] {
             this.wordColumnHeader,
-            this.columnHeader2,
+            this.typeColumnHeader,
             this.weightColumnHeader,
-            this.columnHeader4});
+            this.degreeColumnHeader});
             this.wordListViewEx.DisabledBackColor = System.Drawing.Color.Empty;
             this.wordListViewEx.ForeColor = System.Drawing.Color.Black;
             this.wordListViewEx.FullRowSelect = true;
@@ -773,20 +773,20 @@ namespace KeywordExtractor
             this.wordColumnHeader.Text = "关键词";
             this.wordColumnHeader.Width = 240;
             // 
-            // columnHeader2
+            // typeColumnHeader
             // 
-            this.columnHeader2.Text = "词性";
-            this.columnHeader2.Width = 140;
+            this.typeColumnHeader.Text = "词性";
+            this.typeColumnHeader.Width = 140;
             // 
             // weightColumnHeader
             // 
             this.weightColumnHeader.Text = "权重";
             this.weightColumnHeader.Width = 100;
             // 
-            // columnHeader4
+            // degreeColumnHeader
             // 
-            this.columnHeader4.Text = "词频";
-            this.columnHeader4.Width = 100;
+            this.degreeColumnHeader.Text = "词频";
+            this.degreeColumnHeader.Width = 100;
             // 
             // exportCsvButtonX
             // 
