@@ -30,7 +30,7 @@ namespace KeywordExtractor
         private readonly List<string> keywordList;
         private readonly IDictionary<string, WordItem> keywordDictionary;
         protected DateTime ListViewLastUpDateTime;
-        private bool sortAcrossFirst;
+        private bool sortAscending;
 
         private System.ComponentModel.IContainer components;
         private DevComponents.DotNetBar.LabelX labelX1;
@@ -640,12 +640,12 @@ namespace KeywordExtractor
                 return;
             Comparison<string> compareFunc = (word1, word2) =>
             {
-                // sortAcrossFirst starts false, so the first click sorts descending and each later
+                // sortAscending starts false, so the first click sorts descending and each later
                 // click flips the direction. The flag is shared by all columns.
-                return !sortAcrossFirst ? -1 * sortFunc(word1, word2) : sortFunc(word1, word2);
+                return !sortAscending ? -1 * sortFunc(word1, word2) : sortFunc(word1, word2);
             };
             keywordList.Sort(compareFunc);
-            sortAcrossFirst = !sortAcrossFirst;
+            sortAscending = !sortAscending;
             wordListViewEx.Invalidate();
         }
 
