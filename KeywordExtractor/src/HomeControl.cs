@@ -574,8 +574,7 @@ namespace KeywordExtractor
             if (!immediate && now - ListViewLastUpDateTime < ListViewUpdateTimeSpan)
                 return;
             ListViewLastUpDateTime = now;
-            var listViewEx = wordListViewEx;
-            listViewEx.Invoke(() =>
+            wordListViewEx.Invoke(() =>
             {
                 lock (keywordDictionary)
                 {
@@ -586,7 +585,7 @@ namespace KeywordExtractor
                 }
                 // The size is set after the snapshot, so indices asked for by RetrieveVirtualItem
                 // fall within keywordList.
-                listViewEx.VirtualListSize = keywordList.Count;
+                wordListViewEx.VirtualListSize = keywordList.Count;
             });
         }
 
@@ -668,11 +667,9 @@ namespace KeywordExtractor
 
         private void WorkHelperOnOnProgressChanged(object sender, ProgressChangedEventArgs e)
         {
-            var barX = progressBarX;
-
             // UserState is read as a percentage from 0 to 100 and scaled to the bar's Maximum of
             // 1000. For example, 37.5 becomes 375.
-            barX.Invoke(() => { barX.Value = Convert.ToInt32((double)e.UserState / 100 * barX.Maximum); });
+            progressBarX.Invoke(() => { progressBarX.Value = Convert.ToInt32((double)e.UserState / 100 * progressBarX.Maximum); });
         }
         #endregion
 

@@ -139,8 +139,7 @@ namespace KeywordExtractor
         /// <param name="e">参数</param>
         private void OpenDataButtonItemClick(object sender, EventArgs e)
         {
-            AppManager appManager = AppManager.Manager;
-            Utilities.OpenDirecotry(this,appManager.DataPath,"数据目录");
+            Utilities.OpenDirecotry(this,AppManager.Manager.DataPath,"数据目录");
         }
 
         /// <summary>
@@ -180,10 +179,9 @@ namespace KeywordExtractor
         /// <param name="silent">静默执行</param>
         private void StartCheckUpdate(bool silent)
         {
-            var backgroundWorker = updateBackgroundWorker;
-            if (!backgroundWorker.IsBusy)
+            if (!updateBackgroundWorker.IsBusy)
             {
-                backgroundWorker.RunWorkerAsync(silent);
+                updateBackgroundWorker.RunWorkerAsync(silent);
             }
         }
 
@@ -244,8 +242,7 @@ namespace KeywordExtractor
         /// <param name="e">参数</param>
         private void ViewHistoryButtonItemClick(object sender, EventArgs e)
         {
-            var appManager = AppManager.Manager;
-            Utilities.OpenFile(this, appManager.HistoryPath, "更新记录");
+            Utilities.OpenFile(this, AppManager.Manager.HistoryPath, "更新记录");
         }
 
         /// <summary>
