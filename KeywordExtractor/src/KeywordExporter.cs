@@ -24,7 +24,6 @@ namespace KeywordExtractor
         /// <param name="values">关键字列表</param>
         /// <param name="fileType">保存文件的文件类型</param>
         /// <returns>是否导出成功</returns>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool Export(IWin32Window owner, IEnumerable<Keyword> values, string fileType)
         {
             SaveFileType saveFileType = ParseSaveFileType(fileType);
@@ -49,7 +48,6 @@ namespace KeywordExtractor
         /// <param name="owner">打开文件保存对话窗口时需要的父级窗口参数</param>
         /// <param name="values">关键字列表</param>
         /// <returns>是否导出成功</returns>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private bool ExportToCsvFile(IWin32Window owner, IEnumerable<Keyword> values)
         {
             string filePath = this.GetFileSavePath(
@@ -100,7 +98,6 @@ namespace KeywordExtractor
         /// <param name="owner">打开文件保存对话窗口时需要的父级窗口参数</param>
         /// <param name="values">关键字列表</param>
         /// <returns>是否导出成功</returns>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private bool ExportToXlsxFile(IWin32Window owner, IEnumerable<Keyword> values)
         {
             string filePath = this.GetFileSavePath(
@@ -125,7 +122,6 @@ namespace KeywordExtractor
         /// <param name="defaultExt">文件默认扩展名</param>
         /// <param name="filter">保存文件的扩展名过滤器</param>
         /// <returns>文件保存路径</returns>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private string GetFileSavePath(IWin32Window owner, string title, string defaultExt, string filter)
         {
             var initialDirectory = string.IsNullOrEmpty(lastDirectory)
@@ -166,7 +162,6 @@ namespace KeywordExtractor
         /// </summary>
         /// <param name="fileType">代表文件类型的字符串</param>
         /// <returns>文件保存类型</returns>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private SaveFileType ParseSaveFileType(string fileType)
         {
             SaveFileType saveFileType;
