@@ -12,7 +12,6 @@ using X.CommLib.Logs;
 using X.CommLib.Office;
 using X.CommLib.Threader;
 using WordUtilities;
-using WordProcess = WordUtilities.WordProcess;
 using ButtonX = DevComponents.DotNetBar.ButtonX;
 using TextBoxX = DevComponents.DotNetBar.Controls.TextBoxX;
 using ComboBoxEx = DevComponents.DotNetBar.Controls.ComboBoxEx;
