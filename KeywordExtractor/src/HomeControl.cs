@@ -12,7 +12,6 @@ using X.CommLib.Logs;
 using X.CommLib.Office;
 using X.CommLib.Threader;
 using WordUtilities;
-using WordProcess = WordUtilities.WordProcess;
 using ButtonX = DevComponents.DotNetBar.ButtonX;
 using TextBoxX = DevComponents.DotNetBar.Controls.TextBoxX;
 using ComboBoxEx = DevComponents.DotNetBar.Controls.ComboBoxEx;
@@ -30,7 +29,7 @@ namespace KeywordExtractor
         private readonly List<string> keywordList;
         private readonly IDictionary<string, WordItem> keywordDictionary;
         protected DateTime ListViewLastUpDateTime;
-        private bool sortAcrossFirst;
+        private bool sortAscending;
 
         private System.ComponentModel.IContainer components;
         private DevComponents.DotNetBar.LabelX labelX1;
@@ -42,9 +41,9 @@ namespace KeywordExtractor
         private DevComponents.DotNetBar.ButtonX startButtonX;
         private DevComponents.DotNetBar.Controls.ProgressBarX progressBarX;
         private System.Windows.Forms.ColumnHeader wordColumnHeader;
-        private System.Windows.Forms.ColumnHeader columnHeader2;
+        private System.Windows.Forms.ColumnHeader typeColumnHeader;
         private System.Windows.Forms.ColumnHeader weightColumnHeader;
-        private System.Windows.Forms.ColumnHeader columnHeader4;
+        private System.Windows.Forms.ColumnHeader degreeColumnHeader;
         private System.ComponentModel.BackgroundWorker backgroundWorker;
         private DevComponents.DotNetBar.LabelX labelX2;
         private DevComponents.DotNetBar.Controls.ComboBoxEx taskNumberComboBoxEx;
@@ -574,8 +573,7 @@ namespace KeywordExtractor
             if (!immediate && now - ListViewLastUpDateTime < ListViewUpdateTimeSpan)
                 return;
             ListViewLastUpDateTime = now;
-            var listViewEx = wordListViewEx;
-            listViewEx.Invoke(() =>
+            wordListViewEx.Invoke(() =>
             {
                 lock (keywordDictionary)
                 {
@@ -586,7 +584,7 @@ namespace KeywordExtractor
                 }
                 // The size is set after the snapshot, so indices asked for by RetrieveVirtualItem
                 // fall within keywordList.
-                listViewEx.VirtualListSize = keywordList.Count;
+                wordListViewEx.VirtualListSize = keywordList.Count;
             });
         }
 
@@ -640,12 +638,12 @@ namespace KeywordExtractor
                 return;
             Comparison<string> compareFunc = (word1, word2) =>
             {
-                // sortAcrossFirst starts false, so the first click sorts descending and each later
+                // sortAscending starts false, so the first click sorts descending and each later
                 // click flips the direction. The flag is shared by all columns.
-                return !sortAcrossFirst ? -1 * sortFunc(word1, word2) : sortFunc(word1, word2);
+                return !sortAscending ? -1 * sortFunc(word1, word2) : sortFunc(word1, word2);
             };
             keywordList.Sort(compareFunc);
-            sortAcrossFirst = !sortAcrossFirst;
+            sortAscending = !sortAscending;
             wordListViewEx.Invalidate();
         }
 
@@ -668,11 +666,9 @@ namespace KeywordExtractor
 
         private void WorkHelperOnOnProgressChanged(object sender, ProgressChangedEventArgs e)
         {
-            var barX = progressBarX;
-
             // UserState is read as a percentage from 0 to 100 and scaled to the bar's Maximum of
             // 1000. For example, 37.5 becomes 375.
-            barX.Invoke(() => { barX.Value = Convert.ToInt32((double)e.UserState / 100 * barX.Maximum); });
+            progressBarX.Invoke(() => { progressBarX.Value = Convert.ToInt32((double)e.UserState / 100 * progressBarX.Maximum); });
         }
         #endregion
 
@@ -685,9 +681,9 @@ namespace KeywordExtractor
             this.selectDirctoryButtonX = new DevComponents.DotNetBar.ButtonX();
             this.wordListViewEx = new DevComponents.DotNetBar.Controls.ListViewEx();
             this.wordColumnHeader = new System.Windows.Forms.ColumnHeader();
-            this.columnHeader2 = new System.Windows.Forms.ColumnHeader();
+            this.typeColumnHeader = new System.Windows.Forms.ColumnHeader();
             this.weightColumnHeader = new System.Windows.Forms.ColumnHeader();
-            this.columnHeader4 = new System.Windows.Forms.ColumnHeader();
+            this.degreeColumnHeader = new System.Windows.Forms.ColumnHeader();
             this.exportCsvButtonX = new DevComponents.DotNetBar.ButtonX();
             this.exportXlsxButtonX = new DevComponents.DotNetBar.ButtonX();
             this.startButtonX = new DevComponents.DotNetBar.ButtonX();
@@ -750,9 +746,9 @@ namespace KeywordExtractor
             this.wordListViewEx.Border.CornerType = DevComponents.DotNetBar.eCornerType.Square;
             this.wordListViewEx.Columns.AddRange(new System.Windows.Forms.ColumnHeader[] {
             this.wordColumnHeader,
-            this.columnHeader2,
+            this.typeColumnHeader,
             this.weightColumnHeader,
-            this.columnHeader4});
+            this.degreeColumnHeader});
             this.wordListViewEx.DisabledBackColor = System.Drawing.Color.Empty;
             this.wordListViewEx.ForeColor = System.Drawing.Color.Black;
             this.wordListViewEx.FullRowSelect = true;
@@ -773,20 +769,20 @@ namespace KeywordExtractor
             this.wordColumnHeader.Text = "关键词";
             this.wordColumnHeader.Width = 240;
             // 
-            // columnHeader2
+            // typeColumnHeader
             // 
-            this.columnHeader2.Text = "词性";
-            this.columnHeader2.Width = 140;
+            this.typeColumnHeader.Text = "词性";
+            this.typeColumnHeader.Width = 140;
             // 
             // weightColumnHeader
             // 
             this.weightColumnHeader.Text = "权重";
             this.weightColumnHeader.Width = 100;
             // 
-            // columnHeader4
+            // degreeColumnHeader
             // 
-            this.columnHeader4.Text = "词频";
-            this.columnHeader4.Width = 100;
+            this.degreeColumnHeader.Text = "词频";
+            this.degreeColumnHeader.Width = 100;
             // 
             // exportCsvButtonX
             // 
