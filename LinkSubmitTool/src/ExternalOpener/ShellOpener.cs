@@ -9,7 +9,6 @@ namespace ExternalOpener
     /// </summary>
     static class ShellOpener
     {
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static void OpenUrl(IWin32Window   owner  , string             url  , string       description)
         {
             try
@@ -31,7 +30,6 @@ namespace ExternalOpener
             }
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static void OpenFolder(IWin32Window   owner  , string             path  , string       description)
         {
             try

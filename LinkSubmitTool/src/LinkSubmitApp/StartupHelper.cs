@@ -4,7 +4,6 @@ namespace LinkSubmitApp
 {
     static class StartupHelper
     {
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static void InitializeApplication()
         {
             System.Windows.Forms.Application.EnableVisualStyles();

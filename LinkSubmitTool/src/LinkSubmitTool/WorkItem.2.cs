@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
 
 namespace LinkSubmitTool
 {
@@ -21,19 +20,16 @@ namespace LinkSubmitTool
 		/// </summary>
 		private DateTime lastUpdate;
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public WorkItem()
 		{
 		}
 
 		public string Url
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return this.url;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				this.url = value;
@@ -42,12 +38,10 @@ namespace LinkSubmitTool
 
 		public WorkStatus Status
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return this.status;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				this.status = value;
@@ -56,12 +50,10 @@ namespace LinkSubmitTool
 
 		public string Message
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return this.message;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				this.message = value;
@@ -70,12 +62,10 @@ namespace LinkSubmitTool
 
 		public DateTime LastUpdate
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return this.lastUpdate;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				this.lastUpdate = value;

@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.Drawing;
 using System.Globalization;
 using System.Resources;
-using System.Runtime.CompilerServices;
 
 namespace LinkSubmitTool.Properties
 {
@@ -16,7 +15,6 @@ namespace LinkSubmitTool.Properties
 
 		private static CultureInfo resourceCulture;
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal Resources()
 		{
 		}
@@ -24,7 +22,6 @@ namespace LinkSubmitTool.Properties
 		[EditorBrowsable(EditorBrowsableState.Advanced)]
 		internal static ResourceManager Manager
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				if (object.ReferenceEquals(Resources.resourceMan, null))
@@ -38,123 +35,93 @@ namespace LinkSubmitTool.Properties
 		[EditorBrowsable(EditorBrowsableState.Advanced)]
 		internal static CultureInfo Culture
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return Resources.resourceCulture;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				Resources.resourceCulture = value;
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		[SpecialName]
 		internal static Bitmap LoadBitmap1()
 		{
 			object @object = Resources.Manager.GetObject(Strings.LogFileNames.oh9b2a94NS(6114), Resources.resourceCulture);
 			return (Bitmap)@object;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		[SpecialName]
 		internal static Bitmap LoadBitmap2()
 		{
 			object @object = Resources.Manager.GetObject(Strings.LogFileNames.oh9b2a94NS(6148), Resources.resourceCulture);
 			return (Bitmap)@object;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		[SpecialName]
 		internal static Bitmap LoadBitmap3()
 		{
 			object @object = Resources.Manager.GetObject(Strings.LogFileNames.oh9b2a94NS(6218), Resources.resourceCulture);
 			return (Bitmap)@object;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		[SpecialName]
 		internal static Bitmap LoadBitmap4()
 		{
 			object @object = Resources.Manager.GetObject(Strings.LogFileNames.oh9b2a94NS(6288), Resources.resourceCulture);
 			return (Bitmap)@object;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		[SpecialName]
 		internal static Bitmap LoadBitmap5()
 		{
 			object @object = Resources.Manager.GetObject(Strings.LogFileNames.oh9b2a94NS(6358), Resources.resourceCulture);
 			return (Bitmap)@object;
 		}
 
-		[SpecialName]
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static Bitmap LoadBitmap6()
 		{
 			object @object = Resources.Manager.GetObject(Strings.LogFileNames.oh9b2a94NS(6428), Resources.resourceCulture);
 			return (Bitmap)@object;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		[SpecialName]
 		internal static Bitmap LoadBitmap7()
 		{
 			object @object = Resources.Manager.GetObject(Strings.LogFileNames.oh9b2a94NS(6498), Resources.resourceCulture);
 			return (Bitmap)@object;
 		}
 
-		[SpecialName]
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static Bitmap LoadBitmap8()
 		{
 			object @object = Resources.Manager.GetObject(Strings.LogFileNames.oh9b2a94NS(6520), Resources.resourceCulture);
 			return (Bitmap)@object;
 		}
 
-		[SpecialName]
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static string LoadString()
 		{
 			return Resources.Manager.GetString(Strings.LogFileNames.oh9b2a94NS(6538), Resources.resourceCulture);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		[SpecialName]
 		internal static Bitmap LoadBitmap9()
 		{
 			object @object = Resources.Manager.GetObject(Strings.LogFileNames.oh9b2a94NS(6566), Resources.resourceCulture);
 			return (Bitmap)@object;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		[SpecialName]
 		internal static Bitmap LoadBitmap10()
 		{
 			object @object = Resources.Manager.GetObject(Strings.LogFileNames.oh9b2a94NS(6580), Resources.resourceCulture);
 			return (Bitmap)@object;
 		}
 
-		[SpecialName]
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static Bitmap LoadBitmap11()
 		{
 			object @object = Resources.Manager.GetObject(Strings.LogFileNames.oh9b2a94NS(6616), Resources.resourceCulture);
 			return (Bitmap)@object;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		[SpecialName]
 		internal static Bitmap LoadBitmap12()
 		{
 			object @object = Resources.Manager.GetObject(Strings.LogFileNames.oh9b2a94NS(6640), Resources.resourceCulture);
 			return (Bitmap)@object;
 		}
 
-		[SpecialName]
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static Bitmap LoadBitmap13()
 		{
 			object @object = Resources.Manager.GetObject(Strings.LogFileNames.oh9b2a94NS(6674), Resources.resourceCulture);

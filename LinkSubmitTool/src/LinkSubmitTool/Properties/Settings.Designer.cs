@@ -1,6 +1,5 @@
 using System.CodeDom.Compiler;
 using System.Configuration;
-using System.Runtime.CompilerServices;
 
 namespace LinkSubmitTool.Properties
 {
@@ -11,20 +10,17 @@ namespace LinkSubmitTool.Properties
 
 		public static Settings Default
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return defaultInstance;
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		static Settings()
 		{
 			defaultInstance = (Settings)SettingsBase.Synchronized(new Settings());
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public Settings()
 		{
 		}
